@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum SizesSetType { BigOnce, BigForever } //Увеличиться однократно, навсегда

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum SpeedSetType { Boost, DoubleBoost } //Буст, Двойной буст

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum StuffType { Coin, Evo };
