@@ -11,9 +11,9 @@ public class ADSManager : MonoBehaviour
     public MoneyManager moneyManager;
     public LifeManager lifemanager;
     public Chest chest;
-    public MainMenu mainMenu;
+    public UI_MainMenu mainMenu;
 
-    public TopBar topBar;
+    public UI_TopBar topBar;
 
     private ADSResult results;
 

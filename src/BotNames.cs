@@ -131,6 +131,7 @@ public class BotNames : MonoBehaviour
     {
         helpBot = Instantiate(botPref);
         helpBot.GetComponent<PlayerControl>().defMassAppearance = false;
+        helpBot.GetComponent<PlayerControl>().colorOptions.name.text = GetRandomName();
         helpBot.name = helpName;
         helpBot.transform.parent = parent;
         helpBot.transform.position = botSquare.CalculateNewPosition();

@@ -109,7 +109,7 @@ public class BotSquare : MonoBehaviour
     /// </summary>
     public Vector2 CalculateNewPosition()
     {
-        index = UnityEngine.Random.Range(0, 5);
+        index = UnityEngine.Random.Range(0, 4);
 
         leftCam = cam.ViewportToWorldPoint(new Vector3(0f, 0f, cam.nearClipPlane)).x;
         rightCam = cam.ViewportToWorldPoint(new Vector3(1f, 0f, cam.nearClipPlane)).x;

@@ -41,7 +41,7 @@ public class InterfaceController : MonoBehaviour
     public Reactor gameOverToShopReactor;
 
     public Chest chest;
-    public MainMenu mainMenu;
+    public UI_MainMenu mainMenu;
 
     [Space(10)]
     public Text[] nameFields;
@@ -150,6 +150,7 @@ public class InterfaceController : MonoBehaviour
         gameManager.ExitFromGame();
 
         if (gamePaused) gamePaused = false;
+        gameOverScreen = false;
 
         Log("Exit from battle clicked");
     }
@@ -367,6 +368,9 @@ public class InterfaceController : MonoBehaviour
 
     public void ApplyName()
     {
+        // This may be called before Start, so the GameManager is looked up on demand.
+        if (gameManager == null) Start();
+
         foreach (Text field in nameFields)
         {
             field.text = gameManager.localName;
@@ -409,6 +413,7 @@ public class InterfaceController : MonoBehaviour
             if (_enable)
             {
                 gameOverReactor.DoReact(false);
+                gameOverScreen = true;
 
                 // A life is taken only when above zero, so the count never goes negative. In
                 // soccer mode it is kept but still displayed. At zero, Retry is replaced by the ad
@@ -475,7 +480,6 @@ public class InterfaceController : MonoBehaviour
                 if (!gameOverScreen)
                 {
                     PauseButtonClick();
-                    gameManager.PauseInverce();
                 }
 
                 GetComponent<SoundEvent_OtherSource>().PlaySound(0);

@@ -8,6 +8,7 @@ public class UI_MainMenu : UI_Element
 
     public UI_Element offerBtn;
     public UI_Element soccerEventBtn;
+    public GameObject noLifesPopup;
 
     [Space(7f)]
     public Text eventBtnTxt;
@@ -68,6 +69,11 @@ public class UI_MainMenu : UI_Element
         {
             offerBtn.Show();
         }
+    }
+
+    public void SetNoLifesPopupState(bool state)
+    {
+        noLifesPopup.SetActive(state);
     }
 
     public void DeactivateOffer()
@@ -168,9 +174,9 @@ public class UI_MainMenu : UI_Element
         BackgroundController.instance.InitParalaxEffects();
 
         // TopBar may not exist in this scene.
-        if(TopBar.instance != null)
+        if(UI_TopBar.instance != null)
         {
-            TopBar.instance.SetBarInteractable(true);
+            UI_TopBar.instance.SetBarInteractable(true);
         }
    }
 

@@ -122,8 +122,8 @@ public class UI_ShopScreen : UI_Element
                 continue;
             }
 
-            // Speed is a two-step upgrade: at 0 DoubleBoost is hidden, at 1 IncreasedSpeed is
-            // hidden, at 2 every speed item is hidden.
+            // Speed is a two-step upgrade: at 0 DoubleBoost is hidden, at 1 Boost is hidden, at 2
+            // every speed item is hidden.
             if (items[i].setType == ShopSetType.Speed)
             {
                 if(GameManager.speedBoost == 2)
@@ -138,7 +138,7 @@ public class UI_ShopScreen : UI_Element
                     continue;
                 }
 
-                if (GameManager.speedBoost == 1 && (items[i] as ShopItemScrob_Speed).speedtSet == SpeedSetType.IncreasedSpeed)
+                if (GameManager.speedBoost == 1 && (items[i] as ShopItemScrob_Speed).speedtSet == SpeedSetType.Boost)
                 {
                     continue;
                 }

@@ -45,6 +45,7 @@ public class UI_TutorialScreen : UI_Element
 
         PlayerPrefs.SetInt("Shot", 5);
         PlayerPrefs.SetInt("Teleport", 5);
+        InterfaceController.instance.ApplySkillsCount();
     }
 
     public void DisableSkip()

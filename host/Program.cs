@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+
+namespace GameHost
+{
+    /// <summary>
+    /// Start: GameHost [SCENE] [--webgl] [--lang LANGUAGE] [--seed N] [--prefs FILE]
+    /// SCENE is Evolution (default), SoccerEvent, SkeletonEvent or VK (the web build's first
+    /// scene, the default with --webgl). Commands are read from standard input, one a line.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string scene = null;
+            bool webgl = false;
+            SystemLanguage language = SystemLanguage.English;
+            int seed = 1;
+            string prefs = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                switch (args[i])
+                {
+                    case "--webgl": webgl = true; break;
+                    case "--lang": language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i], true); break;
+                    case "--seed": seed = int.Parse(args[++i]); break;
+                    case "--prefs": prefs = args[++i]; break;
+                    default: scene = args[i]; break;
+                }
+            }
+
+            HostConsole host = new HostConsole(Console.Out);
+            host.Start(scene ?? (webgl ? "VK" : "Evolution"), webgl, language, seed, prefs);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                if (!host.Execute(line)) return 0;
+            }
+            host.Quit();
+            return 0;
+        }
+    }
+}
