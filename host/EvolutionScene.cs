@@ -27,6 +27,7 @@ namespace GameHost
             Lets(null);
             World();
             PlayScreen();
+            Btn("Play.Pause", playScreen.transform).On(iController, nameof(InterfaceController.PauseButtonClick));
             Gdpr();
             TopBar();
             MainMenu();
@@ -40,7 +41,7 @@ namespace GameHost
             EmptyReactors();
         }
 
-        /// <summary>Backgrounds, their transition animation, the ambient per level and the pickups.</summary>
+        /// <summary>Backgrounds, their transition animation and the ambient per level.</summary>
         void World()
         {
             ParallaxEffect[] layers = new ParallaxEffect[2];
@@ -63,15 +64,6 @@ namespace GameHost
                 gameManager.levelAmbient[i] = Obj("Ambient" + (i + 1), (Transform)null, null, false);
                 gameManager.levelAmbient[i].Add<AudioSource>();
             }
-
-            StuffGenerator coins = Obj("CoinGenerator", (Transform)null).Add<StuffGenerator>();
-            coins.pref = Prefabs.Pickup(StuffType.Coin);
-            coins.count = 10;
-            StuffGenerator evo = Obj("EvoGenerator", (Transform)null).Add<StuffGenerator>();
-            evo.pref = Prefabs.Pickup(StuffType.Evo);
-            evo.count = 3;
-            gameManager.managers.coinGenerator = coins;
-            gameManager.managers.evoGenerator = evo;
         }
 
         void Gdpr()

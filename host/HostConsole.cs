@@ -24,25 +24,37 @@ namespace GameHost
             this.output = output;
         }
 
+        /// <summary>How many scenes were built: a command that loaded one plays its first frame.</summary>
+        static int scenesBuilt;
+
         public static void RegisterScenes()
         {
-            SceneManager.Register("Evolution", EvolutionScene.Build);
-            SceneManager.Register("SoccerEvent", SoccerScene.Build);
-            SceneManager.Register("SkeletonEvent", SkeletonScene.Build);
-            SceneManager.Register("VK", WebScene.Build);
+            Register("Evolution", EvolutionScene.Build);
+            Register("SoccerEvent", SoccerScene.Build);
+            Register("SkeletonEvent", SkeletonScene.Build);
+            Register("VK", WebScene.Build);
         }
 
-        /// <summary>Sets the device up and loads the first scene.</summary>
-        public void Start(string scene, bool webgl, SystemLanguage language, int seed, string prefs)
+        static void Register(string name, Action build)
+        {
+            SceneManager.Register(name, () =>
+            {
+                SceneKit.Screens.Clear();
+                scenesBuilt++;
+                build();
+            });
+        }
+
+        /// <summary>Sets the device up: a fresh engine, the platform, language, random seed and the
+        /// PlayerPrefs file.</summary>
+        public void Setup(bool webgl, SystemLanguage language, int seed, string prefs)
         {
             Engine.Reset();
             RegisterScenes();
-            SceneKit.Screens.Clear();
             Application.platform = webgl ? RuntimePlatform.WebGLPlayer : RuntimePlatform.Android;
             Application.systemLanguage = language;
             UnityEngine.Random.InitState(seed);
             if (prefs != null) PlayerPrefs.Load(prefs);
-            Load(scene);
         }
 
         /// <summary>Runs one command. Returns false once the game is to end.</summary>
@@ -95,10 +107,20 @@ namespace GameHost
         /// <summary>Loads a scene and plays its first frame.</summary>
         public void Load(string scene)
         {
-            SceneKit.Screens.Clear();
             SceneManager.LoadScene(scene);
             Engine.Flush();
             Frames(1);
+        }
+
+        /// <summary>After a command that ran between frames: pending destroys take effect, and a
+        /// scene it loaded plays its first frame.</summary>
+        void Settle(int builtBefore)
+        {
+            Engine.Flush();
+            if (scenesBuilt != builtBefore)
+            {
+                Frames(1);
+            }
         }
 
         public void Quit()
@@ -115,8 +137,9 @@ namespace GameHost
                 output.WriteLine("No button to press: " + name);
                 return false;
             }
+            int built = scenesBuilt;
             button.onClick.Invoke();
-            Engine.Flush();
+            Settle(built);
             return true;
         }
 
@@ -149,6 +172,7 @@ namespace GameHost
                 ParameterInfo[] parameters = info.GetParameters();
                 object[] args = parameters.Length == 0 ? new object[0]
                     : new[] { parameters[0].ParameterType == typeof(object) ? argument : Convert.ChangeType(argument, parameters[0].ParameterType, CultureInfo.InvariantCulture) };
+                int built = scenesBuilt;
                 try
                 {
                     info.Invoke(script, args);
@@ -157,7 +181,7 @@ namespace GameHost
                 {
                     Debug.LogException(e.InnerException);
                 }
-                Engine.Flush();
+                Settle(built);
                 return;
             }
             output.WriteLine("No method " + method + " on " + objectName);

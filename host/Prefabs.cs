@@ -88,6 +88,8 @@ namespace GameHost
                 control.isTutorial = tutorial;
                 control.partOfMePref = part;
                 control.colorOptions = new PlayerControl.ColorOptions { obj = body, name = nameText };
+                control.defaultCamSize = 5f;
+                control.sizeStep = 0.004f;
             }
 
             PredatorController predator = root.Add<PredatorController>();

@@ -30,7 +30,8 @@ namespace GameHost
             }
 
             HostConsole host = new HostConsole(Console.Out);
-            host.Start(scene ?? (webgl ? "VK" : "Evolution"), webgl, language, seed, prefs);
+            host.Setup(webgl, language, seed, prefs);
+            host.Load(scene ?? (webgl ? "VK" : "Evolution"));
             string line;
             while ((line = Console.ReadLine()) != null)
             {

@@ -29,6 +29,7 @@ namespace GameHost
         protected GameObject bots;
         protected GameObject lets;
         protected GameObject loading;
+        protected BotSquare botSquare;
         protected static readonly GameObject[] None = new GameObject[0];
 
         protected void Arena()
@@ -36,7 +37,7 @@ namespace GameHost
             GameObject camObj = Obj("Main Camera", (Transform)null, "MainCamera");
             camObj.transform.position = new Vector3(0f, 0f, -10f);
             cam = camObj.Add<Camera>();
-            cam.orthographicSize = 2f;
+            cam.orthographicSize = 5f;
             camObj.Add<CameraController>().smoothing = 2f;
 
             GameObject corner = Obj("Corner", (Transform)null, "Corner");
@@ -50,12 +51,12 @@ namespace GameHost
             foodGenerator.pref = Prefabs.Food();
             foodGenerator.parent = foodParent.transform;
             foodGenerator.cam = cam;
-            foodGenerator.limit = 50;
+            foodGenerator.limit = 60;
             foodGenerator.minSize = 0.2f;
             foodGenerator.maxSize = 0.6f;
 
             GameObject botZone = Obj("BotSquare", camObj.transform, "BotSquare");
-            BotSquare botSquare = botZone.Add<BotSquare>();
+            botSquare = botZone.Add<BotSquare>();
             botZone.Add<AnimationSwitcher>();
 
             bots = Obj("Bots", (Transform)null);
@@ -82,6 +83,8 @@ namespace GameHost
             colors.colors = new ColorController.ColorMassive[8];
             for (int i = 0; i < 8; i++) colors.colors[i] = new ColorController.ColorMassive { color = new Color(0.6f + i * 0.04f, 0.9f - i * 0.04f, 0.7f) };
             money = gmObj.Add<MoneyManager>();
+            money.coinsLables = new Text[0];
+            money.evoPointsLables = new Text[0];
             lifeManager = gmObj.Add<LifeManager>();
 
             GameObject input = Obj("Input", (Transform)null);
@@ -98,6 +101,14 @@ namespace GameHost
                 moneyManager = money,
                 lifeManager = lifeManager,
             };
+            StuffGenerator coins = Obj("CoinGenerator", (Transform)null).Add<StuffGenerator>();
+            coins.pref = Prefabs.Pickup(StuffType.Coin);
+            coins.count = 10;
+            StuffGenerator evo = Obj("EvoGenerator", (Transform)null).Add<StuffGenerator>();
+            evo.pref = Prefabs.Pickup(StuffType.Evo);
+            evo.count = 3;
+            gameManager.managers.coinGenerator = coins;
+            gameManager.managers.evoGenerator = evo;
             gameManager.botParent = bots.transform;
             gameManager.letParent = lets.transform;
             gameManager.maxLifes = 5;
@@ -177,8 +188,6 @@ namespace GameHost
         protected void PlayScreen()
         {
             playScreen = Screen("PlayScreen", Obj("PlayScreen", canvas.transform, null, false));
-            Button pause = Btn("Play.Pause", playScreen.transform);
-            pause.On(iController, nameof(InterfaceController.PauseButtonClick));
             Button divide = Btn("Play.Divide", playScreen.transform);
             Button shot = Btn("Play.Shot", playScreen.transform);
             Text shotCount = Label("ShotCount", shot.transform, "0");

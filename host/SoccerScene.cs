@@ -20,6 +20,11 @@ namespace GameHost
             Arena();
             LevelOptions(Options(SkinType.Soccer_BallActual, SkinType.Soccer_BallEnemy1, SkinType.Soccer_BallEnemy2, SkinType.Soccer_BallEnemy3, SkinType.Soccer_BallEnemy4));
             Creatures(typeof(Soccer_Skin), true);
+            // Soccer bots stay small balls where they are put: they keep mass 10 under the stage
+            // mass instead of taking the bot square's random mass, and leave its box for small ones.
+            botPrefab.GetComponent<PlayerControl>().startInRandomPos = false;
+            botSquare.minMass = 10f;
+            botSquare.maxMass = 200f;
             Lets(typeof(Soccer_LetSkin));
             PlayScreen();
             HiddenDefaults();

@@ -48,6 +48,8 @@ public class LetController : MonoBehaviour
     void Start()
     {
         Init(); 
+        // OnEnable may run before the GameManager has loaded the level, so the skin is set again.
+        UpdateSkin();
     }
 
     private void Init()

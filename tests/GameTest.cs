@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameHost;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests: each test starts the game through the host as a user would (scene built by
+/// the host, frames, button presses) and ends by checking that nothing logged an error.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected HostConsole host;
+    protected readonly StringWriter console = new StringWriter();
+    readonly TextWriter originalOut = Console.Out;
+
+    protected GameTest()
+    {
+        Console.SetOut(console);
+        UI_MainMenu.isShown = false;
+        UI_PauseMenu.isShown = false;
+        UI_GameOverScreen.Reset();
+        LevelTransite_UI.isShown = false;
+        StoreStandIn.Reset();
+    }
+
+    public virtual void Dispose()
+    {
+        Console.SetOut(originalOut);
+        Assert.True(Debug.errorCount == 0, "Errors were logged:\n" + console);
+    }
+
+    /// <summary>Starts a scene; a returning player (consent given, tutorial done, named Ivan)
+    /// unless firstPlay. prefs runs before the scene loads.</summary>
+    protected void Start(string scene = "Evolution", bool firstPlay = false, bool webgl = false,
+        SystemLanguage language = SystemLanguage.English, Action prefs = null, string prefsFile = null)
+    {
+        host = new HostConsole(console);
+        host.Setup(webgl, language, 1, prefsFile);
+        if (!firstPlay)
+        {
+            PlayerPrefs.SetInt("FirstPlay", 1);
+            PlayerPrefs.SetInt("GDPR_AGREEMENT", 1);
+            PlayerPrefs.SetString("Name", "Ivan");
+            PlayerPrefs.SetString("DAILY_REWARD_DATE", DateTime.Now.ToString("yyyy-MM-dd"));
+        }
+        prefs?.Invoke();
+        host.Load(scene);
+    }
+
+    /// <summary>Starts a run from the main menu.</summary>
+    protected void StartRun(Action prefs = null)
+    {
+        Start(prefs: prefs);
+        Click("Menu.Start");
+        Frames(2);
+    }
+
+    protected void Frames(int count) => host.Frames(count);
+
+    protected void Click(string button, int index = 1) => Assert.True(host.Click(button, index), "Can't press " + button);
+
+    protected static bool CanPress(string button) => HostConsole.Pressable().Any(b => b.name == button);
+
+    /// <summary>Active screens and objects, by name.</summary>
+    protected static bool Shown(string name) => GameObject.Find(name) != null;
+
+    /// <summary>The text of an active object's child, as "Object/Child".</summary>
+    protected static string TextOf(string path)
+    {
+        string[] parts = path.Split('/');
+        Transform t = GameObject.Find(parts[0]).transform;
+        foreach (string part in parts.Skip(1)) t = t.Find(part);
+        return t.GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    /// <summary>Presses the buy button of the shop row with that title.</summary>
+    protected void Buy(string title)
+    {
+        var buttons = HostConsole.Pressable().Where(b => b.name == "ShopItem.Buy").ToList();
+        int index = buttons.FindIndex(b => b.transform.parent.Find("Title").GetComponent<UnityEngine.UI.Text>().text == title);
+        Assert.True(index >= 0, "No shop row " + title);
+        Click("ShopItem.Buy", index + 1);
+    }
+
+    protected static string[] ShopRows => HostConsole.Pressable().Where(b => b.name == "ShopItem.Buy")
+        .Select(b => b.transform.parent.Find("Title").GetComponent<UnityEngine.UI.Text>().text).ToArray();
+
+    protected static GameManager Game => GameManager.instance;
+
+    protected static MoneyManager Money => MoneyManager.instance;
+
+    protected static PlayerControl Player => GameManager.instance.player.GetComponent<PlayerControl>();
+
+    protected static GameObject[] Bots => GameObject.FindGameObjectsWithTag("Bot");
+
+    protected string Printed => console.ToString();
+}

@@ -1,0 +1,159 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>Shop, top bar, ads, money and the main menu (J14-J18).</summary>
+public class ShopTests : GameTest
+{
+    [Fact]
+    public void ShopSellsForCoinsAndEvoPointsOnlyWhenThePlayerHasThem()
+    {
+        Start(prefs: () => { PlayerPrefs.SetInt("Coins", 50); PlayerPrefs.SetInt("EvoPoints", 10); });
+        Click("Menu.Shop");
+        Frames(1);
+        Assert.Equal(11, ShopRows.Length);
+        Assert.DoesNotContain("DOUBLE BOOST", ShopRows);
+        Buy("5 SHOTS");
+        Assert.Equal(5, Game.shootCount);
+        Assert.Equal(10, Money.coins);
+        Buy("5 SHOTS");
+        Assert.Equal(5, Game.shootCount);
+        Assert.Equal(10, Money.coins);
+
+        Click("Shop.Consumable");
+        Buy("600 COINS");
+        Assert.Equal(610, Money.coins);
+        Assert.Equal(0, Money.evoPoints);
+
+        Click("Shop.Bank");
+        Buy("15 EVO POINTS");
+        Assert.Contains("Store: evo15 not paid", Printed);
+        Assert.Equal(0, Money.evoPoints);
+        Buy("1 LIFE FOR AN AD");
+    }
+
+    [Fact]
+    public void ItemsBoughtThroughTheStoreAreHiddenFromTheShop()
+    {
+        Start();
+        StoreStandIn.paymentsApproved = true;
+        Click("Menu.Shop");
+        Frames(1);
+        Buy("INFINITE SHOTS");
+        Assert.True(GameManager.infShots);
+        Assert.DoesNotContain("5 SHOTS", ShopRows);
+        Assert.Contains("5 TELEPORTS", ShopRows);
+        Assert.False(GameObject.Find("PlayScreen") != null);
+    }
+
+    [Fact]
+    public void TopBarPlusButtonsOpenAndCloseTheShopOnlyDuringPlay()
+    {
+        StartRun();
+        Click("TopBar.LifesPlus");
+        Assert.True(Shown("Shop"));
+        Assert.True(Shown("ConsumableBackground"));
+        Assert.Equal(0f, Time.timeScale);
+        Click("TopBar.LifesPlus");
+        Assert.False(Shown("Shop"));
+        Assert.Equal(1f, Time.timeScale);
+        Click("TopBar.MoneyPlus");
+        Assert.True(Shown("BankBackground"));
+        Click("TopBar.MoneyPlus");
+
+        Click("Play.Pause");
+        Click("TopBar.LifesPlus");
+        Assert.False(Shown("Shop"));
+        Click("Pause.Exit");
+        Click("Menu.Shop");
+        Frames(1);
+        Click("TopBar.MoneyPlus");
+        Assert.True(Shown("SkillsBackground"));
+    }
+
+    [Fact]
+    public void FinishedVideosGiveTheirRewardsUntilAdsAreRemoved()
+    {
+        Start(prefs: () =>
+        {
+            PlayerPrefs.SetInt("Lifes", 0);
+            PlayerPrefs.SetString("LifeTimer", System.DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
+        });
+        Click("Menu.Chest");
+        Assert.Equal(50, Money.coins);
+        Assert.True(Shown("RewardLable"));
+
+        StoreStandIn.paymentsApproved = true;
+        Click("Menu.Shop");
+        Frames(1);
+        Click("Shop.Bank");
+        Buy("REMOVE ADS");
+        Assert.False(GameManager.adsEnable);
+        Click("Shop.Back");
+        Click("Menu.Chest");
+        Assert.Equal(50, Money.coins);
+
+        Click("Menu.Start");
+        Click("NoLifes.WatchAd");
+        Assert.Equal(1, Game.lifes);
+        Assert.False(Shown("NoLifesPopup"));
+    }
+
+    [Fact]
+    public void TheAdCountdownAfterContinueStartsTheRunAgainWithTheKeptMass()
+    {
+        StartRun();
+        Player.mass = 100f;
+        PlayerControl bot = Bots[0].GetComponent<PlayerControl>();
+        bot.mass = 2000f;
+        bot.transform.position = Player.transform.position;
+        Frames(1);
+        Click("GameOver.Continue");
+        Assert.Equal("ADS (3)", TextOf("AdsTimer/Label"));
+        GameObject player = Game.player;
+        Frames(181);
+        Assert.Equal("ADS (0)", TextOf("AdsTimer/Label"));
+        Assert.True(player == null);
+        Assert.InRange(Player.mass, 99f, 101f);
+    }
+
+    [Fact]
+    public void MoneyIsShownSavedAndLoadedAgain()
+    {
+        string prefs = Path.GetTempFileName();
+        File.Delete(prefs);
+        Start(prefsFile: prefs, prefs: () => PlayerPrefs.SetInt("Coins", 30));
+        Assert.Equal("30", Money.coinsLables[0].text);
+        Click("Menu.Chest");
+        Assert.Equal("80", Money.coinsLables[0].text);
+        host.Quit();
+        Start(prefsFile: prefs);
+        Assert.Equal(80, Money.coins);
+        File.Delete(prefs);
+    }
+
+    [Fact]
+    public void MainMenuOfferDailyRewardAndEventButtons()
+    {
+        Start(prefs: () => PlayerPrefs.DeleteKey("DAILY_REWARD_DATE"));
+        Assert.Equal(50, Money.coins);
+        Assert.True(Shown("RewardLable"));
+        Click("Menu.Settings");
+        Click("Settings.Back");
+        Assert.Equal(50, Money.coins);
+
+        Assert.False(Shown("Menu.Soccer"));
+        Click("Menu.SkeletonEvent");
+        Assert.Contains("OpenURL: https://evo.game-backend.example/skeleton-event", Printed);
+
+        Click("Menu.Offer");
+        Click("Offer.Buy");
+        Assert.True(Shown("Menu.Offer"));
+        StoreStandIn.paymentsApproved = true;
+        Click("Offer.Buy");
+        Assert.Equal(100, Money.evoPoints);
+        Assert.False(Shown("Menu.Offer"));
+        Assert.Equal(1, PlayerPrefs.GetInt("OFFER100"));
+    }
+}
