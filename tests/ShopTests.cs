@@ -25,12 +25,13 @@ public class ShopTests : GameTest
         Buy("600 COINS");
         Assert.Equal(610, Money.coins);
         Assert.Equal(0, Money.evoPoints);
+        Buy("1 LIFE FOR AN AD");
+        Assert.Contains("Ad shown: rewardedVideo", Printed);
 
         Click("Shop.Bank");
         Buy("15 EVO POINTS");
         Assert.Contains("Store: evo15 not paid", Printed);
         Assert.Equal(0, Money.evoPoints);
-        Buy("1 LIFE FOR AN AD");
     }
 
     [Fact]
