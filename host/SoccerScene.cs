@@ -39,7 +39,9 @@ namespace GameHost
             eventObj.Add<Soccer_EventManager>().stageMasses = new float[] { 300, 500, 800, 1200, 1600 };
             eventObj.Add<Soccer_Timer>();
             GameObject music = Obj("Music", (Transform)null);
-            music.Add<AudioSource>().loop = true;
+            AudioSource source = music.Add<AudioSource>();
+            source.clip = new AudioClip { name = "SoccerTheme" };
+            source.loop = true;
             music.Add<Soccer_OSTManager>();
 
             Soccer_UITimer timer = Obj("Timer", playScreen.transform).Add<Soccer_UITimer>();

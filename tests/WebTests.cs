@@ -1,0 +1,132 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The VK web build (J22-J24), with the game-server stand-in on loopback.</summary>
+public class WebTests : GameTest
+{
+    readonly GameServer server;
+
+    public WebTests()
+    {
+        server = new GameServer(FreePort());
+        server.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+    }
+
+    public override void Dispose()
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        server.Stop();
+        base.Dispose();
+    }
+
+    static int FreePort()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    /// <summary>The page answers the VKManager, then the Evolution scene loads.</summary>
+    void StartWeb(string user, string level = "1.1", string tutorial = "1")
+    {
+        Start("VK", firstPlay: true, webgl: true);
+        host.Execute("send [VKManager] Receive_UserData " + user);
+        host.Execute("send [VKManager] Receive_LevelInfo " + level);
+        host.Execute("send [VKManager] Receive_TutorialInfo " + tutorial);
+        Frames(2);
+        PlayerPrefs.SetInt("GDPR_AGREEMENT", 1);
+        PlayerPrefs.SetString("DAILY_REWARD_DATE", DateTime.Now.ToString("yyyy-MM-dd"));
+        host.Load("Evolution");
+    }
+
+    [Fact]
+    public void ThePagesAnswersSetTheProfileAndTheNameOnLoad()
+    {
+        Start("VK", firstPlay: true, webgl: true);
+        Assert.Contains("ExternalCall: GetUserData()", Printed);
+        host.Execute("send [VKManager] Receive_UserData Konstantin Konstantinopolsky 777");
+        Assert.Equal("Konstanti...", VKManager.UserName);
+        Assert.Equal("777", VKManager.UserID);
+        host.Execute("send [VKManager] Receive_LevelInfo 3.2");
+        Assert.Equal(3, VKManager.UserLevel);
+        Assert.Equal(2, VKManager.UserStage);
+        host.Execute("send [VKManager] Receive_TutorialInfo NaN");
+        Assert.False(VKManager.isTutorialComplete);
+
+        host.Load("Evolution");
+        Assert.Equal("Konstanti...", Game.localName);
+        Assert.Equal("Konstanti...", Game.managers.iController.nameFields[0].text);
+        Assert.Equal(3, Game.level);
+        Assert.True(Shown("Tutorial"));
+        host.Execute("send [VKManager] Receive_ActualEvoPoints 30");
+        Assert.Equal(30, Money.evoPoints);
+    }
+
+    [Fact]
+    public void LevelLivesCoinsAndMaxLivesGoToTheServerAndComeBack()
+    {
+        StartWeb("Ivan Petrov 555", tutorial: "NaN");
+        Click("Tutorial.Skip");
+        host.Execute("send [VKManager] Receive_ActualEvoPoints 40");
+        Click("Menu.Shop");
+        Frames(1);
+        Click("Shop.Consumable");
+        Buy("+1 MAX LIFE");
+        Assert.Contains("GameServer: SaveCoins id=555 coins=200", Printed);
+        Assert.Contains("GameServer: SaveMaxLifes id=555 maxLifes=6", Printed);
+        Click("Shop.Back");
+        Click("Menu.Start");
+        Frames(2);
+        Game.managers.networkManager.KillPlayer();
+        host.Quit();
+        Assert.Contains("GameServer: SaveLifes id=555 lifes=5", Printed);
+        Assert.Contains("maxLifes=6", Printed);
+        Assert.Contains("GameServer: SaveLevel id=555 level=1 stage=1", Printed);
+
+        StartWeb("Ivan Petrov 555");
+        Assert.Equal(200, Money.coins);
+        Assert.Equal(5, Game.lifes);
+        Assert.Equal(6, Game.maxLifes);
+
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + FreePort());
+        host.Quit();
+        Frames(1);
+        Assert.Contains("Server does not respond", Printed);
+    }
+
+    [Fact]
+    public void EvoPointsAreBoughtAndSpentThroughThePageAndLevelsArePosted()
+    {
+        StartWeb("Ivan Petrov 556", "1.2");
+        host.Execute("send [VKManager] Receive_ActualEvoPoints 15");
+        Click("Menu.Shop");
+        Frames(1);
+        Click("Shop.Bank");
+        Buy("15 EVO POINTS");
+        Assert.Contains("ExternalCall: Purchase(15)", Printed);
+        host.Execute("send [VKManager] Receive_ActualEvoPoints 30");
+        Click("Shop.Back");
+
+        Click("Menu.Start");
+        Frames(2);
+        Player.mass = 200f;
+        Game.WriteResults(Player);
+        Game.managers.networkManager.KillPlayer();
+        Assert.False(CanPress("GameOver.Continue"));
+        Click("GameOver.ContinueForEvo");
+        Assert.Equal(20, Money.evoPoints);
+        Assert.Contains("ExternalCall: SpendEvoPoints(10)", Printed);
+
+        Frames(2);
+        Player.mass = 500f;
+        Frames(2);
+        Assert.Contains("ExternalCall: WallPost(photo-1_1001,https://vk.com/appYOUR_VK_APP_ID", Printed);
+    }
+}
