@@ -113,7 +113,7 @@ namespace GameHost
             gameManager.letParent = lets.transform;
             gameManager.maxLifes = 5;
             gameManager.lifeRestablishTime = 30f;
-            gameManager.massToEvoluate = new float[] { 500, 1000, 2000, 4000, 8000 };
+            gameManager.massToEvoluate = new float[] { 3000, 5000, 7000, 9000, 10000 };
             gameManager.levelStages = new[] { 3, 2, 3, 4, 3 };
             gameManager.levelAmbient = None;
 

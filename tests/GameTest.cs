@@ -15,6 +15,8 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     protected HostConsole host;
+    /// <summary>Errors a test expects the game to log.</summary>
+    protected int expectedErrors;
     protected readonly StringWriter console = new StringWriter();
     readonly TextWriter originalOut = Console.Out;
 
@@ -31,7 +33,7 @@ public abstract class GameTest : IDisposable
     public virtual void Dispose()
     {
         Console.SetOut(originalOut);
-        Assert.True(Debug.errorCount == 0, "Errors were logged:\n" + console);
+        Assert.True(Debug.errorCount == expectedErrors, "Errors were logged:\n" + console);
     }
 
     /// <summary>Starts a scene; a returning player (consent given, tutorial done, named Ivan)

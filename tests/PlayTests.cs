@@ -39,7 +39,7 @@ public class PlayTests : GameTest
         Assert.InRange(Player.mass, 209f, 210f);
         Assert.True(Vector3.Distance(food.position, Player.transform.position) > 5f);
         Assert.Equal(1f + Player.mass * 0.004f / 10f, Player.transform.localScale.x, 3);
-        Assert.Equal(Player.mass / 500f, GameObject.Find("ProgressBar").GetComponent<Slider>().value, 3);
+        Assert.Equal(Player.mass / 3000f, GameObject.Find("ProgressBar").GetComponent<Slider>().value, 3);
 
         float mass = Player.mass;
         Frames(10);
@@ -90,7 +90,7 @@ public class PlayTests : GameTest
         Frames(30);
         Assert.Equal(ActionType.Hunt, brain.actionType);
 
-        Player.mass = 450f;
+        Player.mass = 2500f;
         bot.transform.position = Player.transform.position + new Vector3(5f, 0f);
         Frames(90);
         Assert.Equal(ActionType.Run, brain.actionType);
@@ -153,7 +153,7 @@ public class PlayTests : GameTest
     public void ReachingTheLevelMassShowsTheTransitionThenTheNextStage()
     {
         StartRun();
-        Player.mass = 500f;
+        Player.mass = 3000f;
         Frames(2);
         Assert.True(Shown("LevelTransition"));
         Assert.Equal("STAGE 1.2", TextOf("LevelTransition/Title"));

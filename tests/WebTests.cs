@@ -125,7 +125,7 @@ public class WebTests : GameTest
         Assert.Contains("ExternalCall: SpendEvoPoints(10)", Printed);
 
         Frames(2);
-        Player.mass = 500f;
+        Player.mass = 3000f;
         Frames(2);
         Assert.Contains("ExternalCall: WallPost(photo-1_1001,https://vk.com/appYOUR_VK_APP_ID", Printed);
     }
