@@ -55,6 +55,24 @@ namespace GameHost
             return bullet;
         }
 
+        /// <summary>A hazard with a skin per level; it returns to point (itself when none).</summary>
+        public static LetController Let(string name, Transform parent, Vector3 localPosition, Transform point)
+        {
+            GameObject let = Obj(name, parent);
+            let.transform.localPosition = localPosition;
+            let.Add<Rigidbody2D>();
+            Circle(let, 1f);
+            GameObject[] skins = new GameObject[5];
+            for (int s = 0; s < 5; s++) skins[s] = Obj("Skin" + (s + 1), let.transform, null, false);
+            LetController controller = let.Add<LetController>();
+            controller.power = 3f;
+            controller.rotateSpeed = 30f;
+            controller.skins = skins;
+            controller.returningOptions = new LetController.ReturningOptions { point = point != null ? point : let.transform, pointRadius = 0.5f };
+            Sound(let, 1);
+            return controller;
+        }
+
         /// <summary>
         /// A creature. skin is the skin component of the scene: SkinController, SE_Skin or
         /// Soccer_Skin. part is the split part's prefab and shot the shot's prefab (for player and

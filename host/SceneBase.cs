@@ -164,21 +164,10 @@ namespace GameHost
             Vector3[] places = { new Vector3(-12f, 6f), new Vector3(10f, -5f), new Vector3(4f, 12f) };
             for (int i = 0; i < places.Length; i++)
             {
-                GameObject let = Obj("Let" + (i + 1), lets.transform);
-                let.transform.position = places[i];
-                let.Add<Rigidbody2D>();
-                Circle(let, 1f);
                 GameObject point = Obj("Point", lets.transform);
                 point.transform.position = places[i];
-                GameObject[] skins = new GameObject[5];
-                for (int s = 0; s < 5; s++) skins[s] = Obj("Skin" + (s + 1), let.transform, null, false);
+                GameObject let = Prefabs.Let("Let" + (i + 1), lets.transform, places[i], point.transform).gameObject;
                 GameObject eventSkin = Obj("EventSkin", let.transform, null, false);
-                LetController controller = let.Add<LetController>();
-                controller.power = 3f;
-                controller.rotateSpeed = 30f;
-                controller.skins = skins;
-                controller.returningOptions = new LetController.ReturningOptions { point = point.transform, pointRadius = 0.5f };
-                Sound(let, 1);
                 if (extra == typeof(Soccer_LetSkin)) let.Add<Soccer_LetSkin>().skin = eventSkin;
                 if (extra == typeof(SE_LetSkins)) let.Add<SE_LetSkins>().skins = new[] { eventSkin, Obj("EventSkin2", let.transform, null, false) };
             }

@@ -38,14 +38,17 @@ namespace GameHost
 
             GameObject pauseObj = Screen("SEPause", Obj("SEPause", canvas.transform, null, false));
             SE_UIPauseScreen pause = pauseObj.Add<SE_UIPauseScreen>();
-            Btn("SE.Pause.Resume", pauseObj.transform).On(pause, nameof(SE_UIScreen.Hide)).On(gameManager, nameof(GameManager.Pause), false);
+            // The pause button and Escape open it through the interface manager, as in the main scene.
+            UI_PauseMenu pauseMenu = pauseObj.Add<UI_PauseMenu>();
+            iManager.pauseMenuScreen = pauseMenu;
+            Btn("SE.Pause.Resume", pauseObj.transform).On(pauseMenu, nameof(UI_PauseMenu.OnBackBtnClick));
             Btn("SE.Pause.Menu", pauseObj.transform).On(pause, nameof(SE_UIPauseScreen.OnMainMenuBtnClick));
             Button link = Btn("SE.Link", pauseObj.transform);
             link.On(link.gameObject.Add<SE_UILink>(), nameof(SE_UILink.OnSkeletonLinkBtnClick));
 
             Button pauseBtn = Btn("SE.Pause", playScreen.transform);
             ui.pauseButton = pauseBtn.gameObject.Add<SE_UIPauseButton>();
-            pauseBtn.On(pause, nameof(SE_UIScreen.Show)).On(gameManager, nameof(GameManager.Pause), true);
+            pauseBtn.On(iController, nameof(InterfaceController.PauseButtonClick));
 
             GameObject transiteObj = Screen("SETransite", Obj("SETransite", canvas.transform, null, false));
             transiteObj.Add<Animator>();

@@ -38,17 +38,8 @@ namespace GameHost
 
             GameObject hazard = Asset("Lesson.Hazard");
             Player(hazard, part);
-            GameObject let = Obj("Let", hazard.transform);
-            let.transform.localPosition = new Vector3(3f, 0f);
-            let.Add<Rigidbody2D>();
-            Circle(let, 1f);
-            GameObject[] skins = new GameObject[5];
-            for (int s = 0; s < 5; s++) skins[s] = Obj("Skin" + (s + 1), let.transform, null, false);
-            LetController controller = let.Add<LetController>();
-            controller.isTutorial = true;
-            controller.skins = skins;
-            controller.returningOptions = new LetController.ReturningOptions { point = let.transform, pointRadius = 0.5f };
-            Sound(let, 1);
+            LetController let = Prefabs.Let("Let", hazard.transform, new Vector3(3f, 0f), null);
+            let.isTutorial = true;
 
             return new[] { grow, eat, hazard };
         }

@@ -106,6 +106,13 @@ public class EventTests : GameTest
         Assert.Equal("Evolution", SceneManager.GetActiveScene().name);
     }
 
+    void ReachTheSkeletonMass()
+    {
+        Frames(1);
+        Player.mass = 1500f;
+        Frames(2);
+    }
+
     [Fact]
     public void SkeletonEventCompletesAtItsMassOnce()
     {
@@ -128,9 +135,7 @@ public class EventTests : GameTest
         Click("SE.Transite.Again");
         Assert.Equal("SkeletonEvent", SceneManager.GetActiveScene().name);
         Assert.False(LevelTransite_UI.isShown);
-        Frames(1);
-        Player.mass = 1500f;
-        Frames(2);
+        ReachTheSkeletonMass();
         Click("SE.Transite.Complete");
         Assert.Equal("Evolution", SceneManager.GetActiveScene().name);
         Assert.Equal(250, Money.coins);
@@ -142,9 +147,7 @@ public class EventTests : GameTest
     public void SkeletonStoreLinkPauseAndGameOverLeadBackToEvolution()
     {
         Start("SkeletonEvent");
-        Frames(1);
-        Player.mass = 1500f;
-        Frames(2);
+        ReachTheSkeletonMass();
         Click("SE.Transite.Store");
         Assert.Equal("Evolution", SceneManager.GetActiveScene().name);
         Assert.Equal(500, Money.coins);

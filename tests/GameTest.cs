@@ -64,6 +64,23 @@ public abstract class GameTest : IDisposable
 
     protected void Frames(int count) => host.Frames(count);
 
+    /// <summary>Puts the first bot there with that mass.</summary>
+    protected static PlayerControl BotAt(Vector3 position, float mass)
+    {
+        PlayerControl bot = Bots[0].GetComponent<PlayerControl>();
+        bot.mass = mass;
+        bot.transform.position = position;
+        return bot;
+    }
+
+    /// <summary>A big bot eats the player, who had that mass.</summary>
+    protected void BeEaten(float mass = 100f)
+    {
+        Player.mass = mass;
+        BotAt(Player.transform.position, 2000f);
+        Frames(1);
+    }
+
     protected void Click(string button, int index = 1) => Assert.True(host.Click(button, index), "Can't press " + button);
 
     protected static bool CanPress(string button) => HostConsole.Pressable().Any(b => b.name == button);

@@ -14,14 +14,6 @@ public class PlayTests : GameTest
         return food;
     }
 
-    static PlayerControl BotNear(Vector3 position, float mass)
-    {
-        PlayerControl bot = Bots[0].GetComponent<PlayerControl>();
-        bot.mass = mass;
-        bot.transform.position = position;
-        return bot;
-    }
-
     [Fact]
     public void MovingEatingFoodAndGrowing()
     {
@@ -69,7 +61,7 @@ public class PlayTests : GameTest
     {
         StartRun();
         Player.mass = 300f;
-        PlayerControl bot = BotNear(Player.transform.position, 100f);
+        PlayerControl bot = BotAt(Player.transform.position, 100f);
         Frames(1);
         Assert.InRange(Player.mass, 399f, 400f);
         Assert.True(Vector3.Distance(bot.transform.position, Player.transform.position) > 3f);
@@ -81,7 +73,7 @@ public class PlayTests : GameTest
         StartRun();
         Game.managers.foodGenerator.DestroyAll();
         foreach (GameObject other in Bots.Skip(1)) Object.Destroy(other);
-        PlayerControl bot = BotNear(Player.transform.position + new Vector3(3f, 0f), 200f);
+        PlayerControl bot = BotAt(Player.transform.position + new Vector3(3f, 0f), 200f);
         BotController brain = bot.GetComponentInChildren<BotController>();
         Assert.Equal(4f, brain.minSkillCooldown);
         Assert.Equal(8f, brain.maxSkillCooldown);
@@ -135,7 +127,7 @@ public class PlayTests : GameTest
     public void HazardsPushOnRandomMoveLevelsSplitOnContactAndWearTheLevelSkin()
     {
         StartRun(() => PlayerPrefs.SetInt("Level", 2));
-        Transform let = GameObject.Find("Lets").transform.GetChild(0);
+        Transform let = GameObject.Find("Let1").transform;
         Assert.True(let.Find("Skin2").gameObject.activeSelf);
         Assert.False(let.Find("Skin1").gameObject.activeSelf);
 
@@ -171,9 +163,7 @@ public class PlayTests : GameTest
     public void BeingEatenOpensGameOverTakesALifeAndRetryStartsAgain()
     {
         StartRun();
-        Player.mass = 100f;
-        BotNear(Player.transform.position, 2000f);
-        Frames(1);
+        BeEaten();
         Assert.True(Shown("GameOver"));
         Assert.Equal(4, Game.lifes);
         Assert.Equal(0f, Time.timeScale);
@@ -192,15 +182,12 @@ public class PlayTests : GameTest
     public void ContinueKeepsTheMassAndMenuReturns()
     {
         StartRun();
-        Player.mass = 100f;
-        BotNear(Player.transform.position, 2000f);
-        Frames(1);
+        BeEaten();
         Click("GameOver.Continue");
         Frames(1);
         Assert.InRange(Player.mass, 99f, 120f);
 
-        BotNear(Player.transform.position, 2000f);
-        Frames(1);
+        BeEaten();
         Click("GameOver.Menu");
         Assert.True(Shown("MainMenu"));
         Assert.True(Game.player == null);

@@ -20,9 +20,7 @@ public class RulesTests : GameTest
         StartRun();
         ClearFood();
         Player.mass = 200f;
-        PlayerControl bot = Bots[0].GetComponent<PlayerControl>();
-        bot.mass = 200f;
-        bot.transform.position = Player.transform.position;
+        PlayerControl bot = BotAt(Player.transform.position, 200f);
         Frames(1);
         Assert.InRange(Player.mass, 199f, 200f);
         Assert.InRange(bot.mass, 199f, 200f);
@@ -57,9 +55,7 @@ public class RulesTests : GameTest
         Click("Play.Shot");
         GameObject bullet = GameObject.FindGameObjectWithTag("Bullet");
         Assert.NotNull(bullet);
-        PlayerControl bot = Bots[0].GetComponent<PlayerControl>();
-        bot.mass = 80f;
-        bot.transform.position = bullet.transform.position + new Vector3(0f, 5f);
+        PlayerControl bot = BotAt(bullet.transform.position + new Vector3(0f, 5f), 80f);
         Frames(1);
         bullet.transform.position = bot.transform.position;
         Frames(1);
@@ -76,7 +72,7 @@ public class RulesTests : GameTest
         Assert.Equal(10000f, Player.nextLevelMass);
         Assert.Equal(8, Bots.Length);
         Assert.True(Game.levelAmbient[1].activeSelf);
-        Assert.True(GameObject.Find("Lets").transform.GetChild(0).Find("Skin2").gameObject.activeSelf);
+        Assert.True(GameObject.Find("Let1").transform.Find("Skin2").gameObject.activeSelf);
         Player.mass = 10000f;
         Frames(2);
         Assert.Equal("LEVEL 8", TextOf("LevelTransition/Title"));

@@ -105,11 +105,7 @@ public class ShopTests : GameTest
     public void TheAdCountdownAfterContinueStartsTheRunAgainWithTheKeptMass()
     {
         StartRun();
-        Player.mass = 100f;
-        PlayerControl bot = Bots[0].GetComponent<PlayerControl>();
-        bot.mass = 2000f;
-        bot.transform.position = Player.transform.position;
-        Frames(1);
+        BeEaten();
         Click("GameOver.Continue");
         Assert.Equal("ADS (3)", TextOf("AdsTimer/Label"));
         GameObject player = Game.player;
