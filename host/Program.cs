@@ -29,6 +29,12 @@ namespace GameHost
                 }
             }
 
+            // The web build's game server is the stand-in on this machine unless GAME_SERVER_URL says where.
+            if (webgl && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:5080");
+            }
+
             HostConsole host = new HostConsole(Console.Out);
             host.Setup(webgl, language, seed, prefs);
             host.Load(scene ?? (webgl ? "VK" : "Evolution"));

@@ -23,6 +23,9 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Console.SetOut(console);
+        // The game server's address points at this machine, where nothing listens unless a test
+        // starts the server stand-in.
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + FreePort());
         UI_MainMenu.isShown = false;
         UI_PauseMenu.isShown = false;
         UI_GameOverScreen.Reset();
@@ -33,7 +36,17 @@ public abstract class GameTest : IDisposable
     public virtual void Dispose()
     {
         Console.SetOut(originalOut);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
         Assert.True(Debug.errorCount == expectedErrors, "Errors were logged:\n" + console);
+    }
+
+    protected static int FreePort()
+    {
+        System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
     }
 
     /// <summary>Starts a scene; a returning player (consent given, tutorial done, named Ivan)

@@ -169,7 +169,6 @@ public class RulesTests : GameTest
     [Fact]
     public void WebGameOverContinuesForEvoPointsOnlyWithTenAndWithoutLivesOpensTheShop()
     {
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
         Start("VK", firstPlay: true, webgl: true);
         host.Execute("send [VKManager] Receive_TutorialInfo NaN");
         host.Execute("send [VKManager] Receive_LevelInfo 1.1");
@@ -183,7 +182,6 @@ public class RulesTests : GameTest
         Player.mass = 200f;
         Game.WriteResults(Player);
         Game.managers.networkManager.KillPlayer();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
         Assert.False(CanPress("GameOver.ContinueForEvo"));
         Assert.False(CanPress("GameOver.GetLife"));
         Assert.True(Shown("Shop"));

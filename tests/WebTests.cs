@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -19,18 +17,8 @@ public class WebTests : GameTest
 
     public override void Dispose()
     {
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
         server.Stop();
         base.Dispose();
-    }
-
-    static int FreePort()
-    {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
     }
 
     /// <summary>The page answers the VKManager, then the Evolution scene loads.</summary>

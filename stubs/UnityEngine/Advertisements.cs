@@ -21,7 +21,6 @@ namespace UnityEngine.Advertisements
 
         /// <summary>True after Initialize.</summary>
         public static bool IsReady() => isInitialized;
-        public static bool IsReady(string placementId) => isInitialized;
 
         public static void Show(ShowOptions showOptions) => Show(null, showOptions);
 

@@ -9,16 +9,14 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
     /// <summary>Waits this many seconds of scaled time (never ends while Time.timeScale is 0).</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -89,7 +87,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Marks go and every child (present or parented under it later) as a prefab asset: it gets no messages,
-        /// is not found by Find/FindGameObjectWithTag/Objects/FindObjectOfType and survives scene loads.
+        /// is not found by Find/FindGameObjectWithTag/Objects and survives scene loads.
         /// Call it right after new GameObject(...), before adding components. Instantiate of an asset gives a scene object.
         /// </summary>
         public static void MakeAsset(GameObject go)
@@ -109,9 +107,6 @@ namespace UnityEngine
             SendToActive(Msg.OnApplicationQuit, null);
             PlayerPrefs.Save();
         }
-
-        /// <summary>Sends OnApplicationPause(paused) to every active MonoBehaviour.</summary>
-        public static void Pause(bool paused) => SendToActive(Msg.OnApplicationPause, paused);
 
         /// <summary>
         /// For tests: destroys every object, DontDestroyOnLoad ones and assets included (OnDisable/OnDestroy sent),
@@ -359,10 +354,10 @@ namespace UnityEngine
     static class Msg
     {
         internal const int Awake = 0, OnEnable = 1, Start = 2, Update = 3, FixedUpdate = 4, LateUpdate = 5, OnDisable = 6,
-            OnDestroy = 7, OnTriggerEnter2D = 8, OnTriggerExit2D = 9, OnApplicationQuit = 10, OnApplicationPause = 11;
+            OnDestroy = 7, OnTriggerEnter2D = 8, OnTriggerExit2D = 9, OnApplicationQuit = 10;
         static readonly string[] names = { "Awake", "OnEnable", "Start", "Update", "FixedUpdate", "LateUpdate", "OnDisable",
-            "OnDestroy", "OnTriggerEnter2D", "OnTriggerExit2D", "OnApplicationQuit", "OnApplicationPause" };
-        static readonly Type[] argTypes = { null, null, null, null, null, null, null, null, typeof(Collider2D), typeof(Collider2D), null, typeof(bool) };
+            "OnDestroy", "OnTriggerEnter2D", "OnTriggerExit2D", "OnApplicationQuit" };
+        static readonly Type[] argTypes = { null, null, null, null, null, null, null, null, typeof(Collider2D), typeof(Collider2D), null };
         static readonly Dictionary<Type, MethodInfo[]> cache = new Dictionary<Type, MethodInfo[]>();
 
         static MethodInfo[] For(Type type)

@@ -34,25 +34,9 @@ namespace UnityEngine
             if ((object)go != null) go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, 0, null, default, default);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, 1, parent, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, 2, null, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, 0, null, default, default);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, 1, parent, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, 2, null, position, rotation);
-
-        /// <summary>First matching component on an active scene object, in creation order.</summary>
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in Engine.objects.ToArray())
-            {
-                if (go.destroyed || !go.activeInHierarchy) continue;
-                if (go is T g) return g;
-                var c = go.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return null;
-        }
     }
 
     public sealed class GameObject : Object
@@ -60,20 +44,13 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal Transform tr;
         internal bool active = true, isAsset, dontDestroy;
-        internal readonly long id;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
-            id = Engine.NextId();
             tr = new Transform();
             Attach(tr);
             Engine.objects.Add(this);
-        }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
         }
 
         public Transform transform => tr;
@@ -212,7 +189,6 @@ namespace UnityEngine
         public override string name { get => go.name; set => go.name = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
@@ -232,8 +208,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) Engine.Sync(mb);
             }
         }
-
-        public bool isActiveAndEnabled => enabledFlag && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -270,16 +244,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             foreach (var c in routines.ToArray()) if (c.method == methodName) Engine.EndRoutine(c);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this) Engine.EndRoutine(routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var c in routines.ToArray()) Engine.EndRoutine(c);
         }
     }
 

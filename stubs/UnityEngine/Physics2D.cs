@@ -12,8 +12,6 @@ namespace UnityEngine
         internal bool liveNow;   // set each physics step
 
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        /// <summary>Nearest Rigidbody2D on this object or its parents.</summary>
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
         internal override void OnAttached() => Engine.colliders.Add(this);
     }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        [SerializeField] bool m_Orthographic = true;
         [SerializeField] float m_OrthographicSize = 5f;
         [SerializeField] float m_NearClipPlane = 0.3f;
 
@@ -22,7 +21,6 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
         public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
         /// <summary>Always 16:9.</summary>
@@ -61,10 +59,9 @@ namespace UnityEngine
     {
         [SerializeField] Material m_SharedMaterial;
         [SerializeField] int m_SortingOrder;
-        [SerializeField] bool m_Enabled = true;
         bool ownsMaterial;
 
-        /// <summary>This renderer's own material: a copy of sharedMaterial (or a new Material) made on first access.</summary>
+        /// <summary>This renderer's own material: a copy of the shared material (or a new Material) made on first access.</summary>
         public Material material
         {
             get
@@ -79,18 +76,10 @@ namespace UnityEngine
             set { m_SharedMaterial = value; ownsMaterial = true; }
         }
 
-        public Material sharedMaterial { get => m_SharedMaterial; set { m_SharedMaterial = value; ownsMaterial = false; } }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
     }
 
-    public class SpriteRenderer : Renderer
-    {
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] Color m_Color = Color.white;
-        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Color color { get => m_Color; set => m_Color = value; }
-    }
+    public class SpriteRenderer : Renderer { }
 
     /// <summary>Keeps its parameters; nothing animates.</summary>
     public class Animator : Behaviour
@@ -101,57 +90,39 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         /// <summary>Also true for a trigger that is set.</summary>
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        /// <summary>The trigger stays set until ResetTrigger; every call is counted (see triggerCount).</summary>
+        /// <summary>The trigger stays set; every call is counted (see triggerCount).</summary>
         public void SetTrigger(string name)
         {
             parameters[name] = true;
             triggers[name] = triggerCount(name) + 1;
         }
-        public void ResetTrigger(string name) => parameters[name] = false;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void Play(string stateName) => playedState = stateName;
 
         /// <summary>Stand-in only: how many times SetTrigger(name) was called.</summary>
         public int triggerCount(string name) => triggers.TryGetValue(name, out var n) ? n : 0;
-        /// <summary>Stand-in only: the state last given to Play.</summary>
-        public string playedState { get; private set; }
     }
 
     public class AudioClip : Object { }
 
-    /// <summary>Plays nothing; it records what was played.</summary>
+    /// <summary>Plays nothing; it counts what was played.</summary>
     public class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] bool m_Loop;
-        [SerializeField] float m_Volume = 1f;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public float time { get; set; }
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
             if ((object)clip == null) return;
-            isPlaying = true;
-            time = 0f;
-            Record(clip);
+            playCount++;
         }
-        public void Stop() { isPlaying = false; time = 0f; }
-        public void Pause() => isPlaying = false;
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip)
         {
-            if ((object)clip != null) Record(clip);
+            if ((object)clip != null) playCount++;
         }
 
-        void Record(AudioClip c) { lastPlayed = c; playCount++; }
-        /// <summary>Stand-in only: the clip last started by Play or PlayOneShot.</summary>
-        public AudioClip lastPlayed { get; private set; }
         /// <summary>Stand-in only: how many clips Play and PlayOneShot started.</summary>
         public int playCount { get; private set; }
     }

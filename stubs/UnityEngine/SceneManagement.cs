@@ -9,10 +9,9 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get; internal set; }
     }
 
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public static class SceneManager
     {
@@ -22,7 +21,7 @@ namespace UnityEngine.SceneManagement
         /// <summary>Raised after a scene is built and its objects got Awake/OnEnable.</summary>
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static Scene GetActiveScene() => new Scene { name = active ?? "", isLoaded = active != null };
+        public static Scene GetActiveScene() => new Scene { name = active ?? "" };
 
         /// <summary>
         /// Deferred as in Unity: done at the start of the next Engine.Step (or by Engine.Flush): every scene object

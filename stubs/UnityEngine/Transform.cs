@@ -13,7 +13,6 @@ namespace UnityEngine
         internal readonly List<Transform> kids = new List<Transform>();
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
 
         public Vector3 position
@@ -32,7 +31,6 @@ namespace UnityEngine
         public Vector3 lossyScale => (object)par == null ? ls : Vector3.Scale(par.lossyScale, ls);
 
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         /// <summary>Setting it keeps the world position, rotation and scale.</summary>
         public Transform parent { get => par; set => SetParent(value, true); }

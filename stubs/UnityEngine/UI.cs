@@ -9,7 +9,6 @@ using UnityEngine.Events;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>
@@ -23,9 +22,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.RemoveAll(c => c == call);
-        /// <summary>Removes the runtime listeners (persistent calls stay, as in Unity).</summary>
-        public void RemoveAllListeners() => calls.Clear();
 
         /// <summary>
         /// Stand-in only: a persistent call, as wired in the inspector: calls target's method (public or private, found by
@@ -74,19 +70,13 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.UI
 {
-    public class Graphic : MonoBehaviour
-    {
-        [SerializeField] Color m_Color = Color.white;
-        public virtual Color color { get => m_Color; set => m_Color = value; }
-    }
-
-    public class Text : Graphic
+    public class Text : MonoBehaviour
     {
         [SerializeField] string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
-    public class Image : Graphic
+    public class Image : MonoBehaviour
     {
         [SerializeField] Sprite m_Sprite;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
@@ -107,15 +97,10 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [SerializeField] float m_MinValue;
-        [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; m_Value = Clamp(m_Value); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; m_Value = Clamp(m_Value); } }
-        /// <summary>Clamped to [minValue, maxValue].</summary>
-        public float value { get => m_Value; set => m_Value = Clamp(value); }
-        float Clamp(float v) => Mathf.Clamp(v, m_MinValue, m_MaxValue);
+        /// <summary>Clamped to [0, 1].</summary>
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
     }
 
     public class InputField : Selectable

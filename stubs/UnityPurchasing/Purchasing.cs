@@ -7,9 +7,9 @@ using System.Linq;
 namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined, UserCancelled, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
+    public enum InitializationFailureReason { NoProductsAvailable }
 
     public class ProductDefinition
     {
@@ -30,7 +30,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
         public bool hasReceipt => StoreStandIn.receipts.Contains(definition.id);
-        public bool availableToPurchase => true;
     }
 
     public class ProductCollection
@@ -43,7 +42,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
     }
 
@@ -107,7 +105,6 @@ namespace UnityEngine.Purchasing
         readonly IStoreListener listener;
         public StoreController(IStoreListener listener, ProductCollection products) { this.listener = listener; this.products = products; }
         public ProductCollection products { get; }
-        public void InitiatePurchase(Product product) => InitiatePurchase(product?.definition.id);
         public void InitiatePurchase(string productId)
         {
             Product product = products.WithID(productId);
