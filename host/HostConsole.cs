@@ -76,8 +76,8 @@ namespace GameHost
                         Frames(1);
                         break;
                     case "click": Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1); break;
-                    case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
-                    case "send": Send(words[1], words[2], string.Join(" ", words.Skip(3))); break;
+                    case "type": Type(words[1], Rest(line, 2)); break;
+                    case "send": Send(words[1], words[2], Rest(line, 3)); break;
                     case "load": Load(words[1]); break;
                     case "state": State(); break;
                     case "quit": Quit(); return false;
@@ -94,6 +94,18 @@ namespace GameHost
                 return false;
             }
             return true;
+        }
+
+        /// <summary>What follows the first words of the line, spaces kept.</summary>
+        static string Rest(string line, int words)
+        {
+            int i = 0;
+            for (int w = 0; w < words; w++)
+            {
+                while (i < line.Length && line[i] == ' ') i++;
+                while (i < line.Length && line[i] != ' ') i++;
+            }
+            return i < line.Length ? line.Substring(i + 1) : "";
         }
 
         public void Frames(int count)

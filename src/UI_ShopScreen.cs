@@ -30,7 +30,9 @@ public class UI_ShopScreen : UI_Element
 
     #endregion
 
-    private void Start()
+    // Awake runs at the first activation, before a caller such as the top bar picks a tab; Start
+    // would run a frame later and switch that tab back to skills.
+    private void Awake()
     {
         OnSkillsBtnClick();
     }

@@ -242,13 +242,16 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void LevelStageAndMassAreSavedOnQuitAndLoadedOnTheNextStart()
+    public void LevelStageAndMassAreSavedOnPauseAndQuitAndLoadedOnTheNextStart()
     {
         string prefs = Path.GetTempFileName();
         File.Delete(prefs);
         Start(prefsFile: prefs, prefs: () => { PlayerPrefs.SetInt("Level", 3); PlayerPrefs.SetInt("Stage", 2); });
         Click("Menu.Start");
         Frames(2);
+        Player.mass = 200f;
+        host.Execute("send GameManager OnApplicationPause True");
+        Assert.InRange(PlayerPrefs.GetFloat("Mass", 0f), 199f, 200f);
         Player.mass = 250f;
         host.Execute("quit");
 

@@ -92,7 +92,6 @@ public class RulesTests : GameTest
         });
         Assert.Equal(5, Game.lifes);
         Click("Menu.Shop");
-        Frames(1);
         Click("Shop.Consumable");
         Buy("1 LIFE");
         Buy("ALL LIVES");
@@ -108,7 +107,6 @@ public class RulesTests : GameTest
     {
         Start(prefs: () => PlayerPrefs.SetInt("Coins", 1000));
         Click("Menu.Shop");
-        Frames(1);
         Buy("BIG START");
         Buy("SPEED BOOST");
         Buy("10 TELEPORTS");

@@ -11,7 +11,6 @@ public class ShopTests : GameTest
     {
         Start(prefs: () => { PlayerPrefs.SetInt("Coins", 50); PlayerPrefs.SetInt("EvoPoints", 10); });
         Click("Menu.Shop");
-        Frames(1);
         Assert.Equal(11, ShopRows.Length);
         Assert.DoesNotContain("DOUBLE BOOST", ShopRows);
         Buy("5 SHOTS");
@@ -40,7 +39,6 @@ public class ShopTests : GameTest
         Start();
         StoreStandIn.paymentsApproved = true;
         Click("Menu.Shop");
-        Frames(1);
         Buy("INFINITE SHOTS");
         Assert.True(GameManager.infShots);
         Assert.DoesNotContain("5 SHOTS", ShopRows);
@@ -68,9 +66,9 @@ public class ShopTests : GameTest
         Assert.False(Shown("Shop"));
         Click("Pause.Exit");
         Click("Menu.Shop");
-        Frames(1);
         Click("TopBar.MoneyPlus");
-        Assert.True(Shown("SkillsBackground"));
+        Assert.True(Shown("Shop"));
+        Assert.False(Game.paused);
     }
 
     [Fact]
@@ -87,7 +85,6 @@ public class ShopTests : GameTest
 
         StoreStandIn.paymentsApproved = true;
         Click("Menu.Shop");
-        Frames(1);
         Click("Shop.Bank");
         Buy("REMOVE ADS");
         Assert.False(GameManager.adsEnable);

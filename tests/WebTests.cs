@@ -64,7 +64,6 @@ public class WebTests : GameTest
         Click("Tutorial.Skip");
         host.Execute("send [VKManager] Receive_ActualEvoPoints 40");
         Click("Menu.Shop");
-        Frames(1);
         Click("Shop.Consumable");
         Buy("+1 MAX LIFE");
         Assert.Contains("GameServer: SaveCoins id=555 coins=200", Printed);
@@ -95,7 +94,6 @@ public class WebTests : GameTest
         StartWeb("Ivan Petrov 556", "1.2");
         host.Execute("send [VKManager] Receive_ActualEvoPoints 15");
         Click("Menu.Shop");
-        Frames(1);
         Click("Shop.Bank");
         Buy("15 EVO POINTS");
         Assert.Contains("ExternalCall: Purchase(15)", Printed);

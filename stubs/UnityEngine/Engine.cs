@@ -52,7 +52,7 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame (Time.frameCount and Time.time advance first): (1) a pending scene load (see SceneManager.LoadScene);
-        /// (2) Start for behaviours that need it; (3) physics: rigidbodies move,
+        /// (2) Start for behaviours that need it, also those created by other Starts; (3) physics: rigidbodies move,
         /// trigger enter/exit messages, FixedUpdate; (4) Update; (5) coroutines resume; (6) LateUpdate;
         /// (7) end of frame: pending Destroys take effect and pressed keys are released.
         /// </summary>
@@ -62,13 +62,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Input.BeginFrame();
             if (SceneManager.pending != null) LoadPendingScene();
-
-            foreach (var mb in Behaviours())
-            {
-                if (!mb.live || mb.started || mb.destroyed) continue;
-                mb.started = true;
-                Msg.Send(mb, Msg.Start);
-            }
+            RunStarts();
             PhysicsWorld.Step(Time.deltaTime);
             SendAll(Msg.FixedUpdate);
             SendAll(Msg.Update);
@@ -78,11 +72,30 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Performs pending Destroys and then a pending scene load now (for host commands run between frames).</summary>
+        /// <summary>Performs pending Destroys, then a pending scene load and the Start of new behaviours now (for host
+        /// commands run between frames, as the next frame would before anything else).</summary>
         public static void Flush()
         {
             ProcessDestroys();
             if (SceneManager.pending != null) LoadPendingScene();
+            RunStarts();
+        }
+
+        /// <summary>Start for every behaviour that needs it, including those that other Starts create.</summary>
+        static void RunStarts()
+        {
+            bool started = true;
+            while (started)
+            {
+                started = false;
+                foreach (var mb in Behaviours())
+                {
+                    if (!mb.live || mb.started || mb.destroyed) continue;
+                    mb.started = true;
+                    started = true;
+                    Msg.Send(mb, Msg.Start);
+                }
+            }
         }
 
         /// <summary>
