@@ -53,7 +53,7 @@ namespace UnityEngine
         /// <summary>
         /// One frame (Time.frameCount and Time.time advance first): (1) a pending scene load (see SceneManager.LoadScene);
         /// (2) Start for behaviours that need it, also those created by other Starts; (3) physics: rigidbodies move,
-        /// trigger enter/exit messages, FixedUpdate; (4) Update; (5) coroutines resume; (6) LateUpdate;
+        /// trigger enter/exit messages, FixedUpdate; (4) Start for behaviours the physics phase made, then Update; (5) coroutines resume; (6) LateUpdate;
         /// (7) end of frame: pending Destroys take effect and pressed keys are released.
         /// </summary>
         public static void Step()
@@ -65,6 +65,7 @@ namespace UnityEngine
             RunStarts();
             PhysicsWorld.Step(Time.deltaTime);
             SendAll(Msg.FixedUpdate);
+            RunStarts();
             SendAll(Msg.Update);
             RunCoroutines();
             SendAll(Msg.LateUpdate);
