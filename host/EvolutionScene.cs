@@ -47,21 +47,21 @@ namespace GameHost
             ParallaxEffect[] layers = new ParallaxEffect[2];
             for (int i = 0; i < layers.Length; i++)
             {
-                GameObject layer = Obj("Background" + (i + 1), (Transform)null, "Background");
+                GameObject layer = Obj("Background" + (i + 1), null, "Background");
                 Render(layer);
                 layers[i] = layer.Add<ParallaxEffect>();
                 layers[i].speed = 0.002f * (i + 1);
             }
-            Obj("Backgrounds", (Transform)null).Add<BackgroundController>().layersToInit = layers;
+            Obj("Backgrounds").Add<BackgroundController>().layersToInit = layers;
 
-            GameObject transition = Obj("BackgroundTransition", (Transform)null);
+            GameObject transition = Obj("BackgroundTransition");
             gameManager.backroundAnim = transition.Add<Animator>();
             gameManager.managers.backgroundTransite = transition.Add<LevelTransite_Background>();
 
             gameManager.levelAmbient = new GameObject[5];
             for (int i = 0; i < 5; i++)
             {
-                gameManager.levelAmbient[i] = Obj("Ambient" + (i + 1), (Transform)null, null, false);
+                gameManager.levelAmbient[i] = Obj("Ambient" + (i + 1), null, null, false);
                 gameManager.levelAmbient[i].Add<AudioSource>();
             }
         }
@@ -283,7 +283,7 @@ namespace GameHost
             screen.skipBtn = Btn("Tutorial.Skip", tutorialScreen.transform).On(screen, nameof(UI_TutorialScreen.OnSkipBtnClick)).gameObject;
             iManager.tutorialScreen = screen;
 
-            tutorial = Screen("[TUTORIAL]", Obj("[TUTORIAL]", (Transform)null, null, false));
+            tutorial = Screen("[TUTORIAL]", Obj("[TUTORIAL]", null, null, false));
             TutorialManager manager = tutorial.Add<TutorialManager>();
             Sound(tutorial, 1);
             manager.lessons = TutorialLessons.Build();
@@ -303,15 +303,15 @@ namespace GameHost
 
         void Managers()
         {
-            GameObject store = Obj("Store", (Transform)null);
+            GameObject store = Obj("Store");
             PurchaseManager purchases = store.Add<PurchaseManager>();
             purchases.products = new[] { "ads", "infshots", "infteleports", "startbigforever", "speedboost", "", "", "", "evo15", "evo30", "evo60", "evo120", "evo240", "evo100" };
             purchases.evoPoints = new[] { 0, 0, 0, 0, 0, 0, 0, 0, 15, 30, 60, 120, 240, 100 };
             store.Add<OfflinePurchaseManager>();
-            DailyReward daily = Obj("DailyReward", (Transform)null).Add<DailyReward>();
+            DailyReward daily = Obj("DailyReward").Add<DailyReward>();
             daily.coins = 50;
             daily.chest = chest;
-            Obj("VKPurchaseHandler", (Transform)null).Add<VKPurchaseHandler>();
+            Obj("VKPurchaseHandler").Add<VKPurchaseHandler>();
         }
 
         void Reactors()

@@ -13,12 +13,9 @@ namespace GameHost
     public abstract class SceneBase
     {
         protected GameObject canvas;
-        protected Camera cam;
-        protected GameObject interfaceObj;
         protected InterfaceController iController;
         protected InterfaceManager iManager;
         protected SoundEvent_OtherSource uiSound;
-        protected GameObject gmObj;
         protected GameManager gameManager;
         protected MoneyManager money;
         protected LifeManager lifeManager;
@@ -28,22 +25,21 @@ namespace GameHost
         protected GameObject botPrefab;
         protected GameObject bots;
         protected GameObject lets;
-        protected GameObject loading;
         protected BotSquare botSquare;
         protected static readonly GameObject[] None = new GameObject[0];
 
         protected void Arena()
         {
-            GameObject camObj = Obj("Main Camera", (Transform)null, "MainCamera");
+            GameObject camObj = Obj("Main Camera", null, "MainCamera");
             camObj.transform.position = new Vector3(0f, 0f, -10f);
-            cam = camObj.Add<Camera>();
+            Camera cam = camObj.Add<Camera>();
             cam.orthographicSize = 5f;
             camObj.Add<CameraController>().smoothing = 2f;
 
-            GameObject corner = Obj("Corner", (Transform)null, "Corner");
+            GameObject corner = Obj("Corner", null, "Corner");
             corner.transform.position = new Vector3(-40f, 25f, 0f);
 
-            GameObject foodParent = Obj("Food", (Transform)null);
+            GameObject foodParent = Obj("Food");
             GameObject foodZone = Obj("FoodGenerator", camObj.transform, "FoodGenerator");
             foodZone.Add<BoxCollider2D>().isTrigger = true;
             foodZone.Add<FoodGeneratorZone>().cam = cam;
@@ -59,18 +55,18 @@ namespace GameHost
             botSquare = botZone.Add<BotSquare>();
             botZone.Add<AnimationSwitcher>();
 
-            bots = Obj("Bots", (Transform)null);
-            lets = Obj("Lets", (Transform)null);
+            bots = Obj("Bots");
+            lets = Obj("Lets");
 
-            canvas = Obj("Canvas", (Transform)null);
-            interfaceObj = Obj("Interface", (Transform)null, "Interface");
+            canvas = Obj("Canvas");
+            GameObject interfaceObj = Obj("Interface", null, "Interface");
             iController = interfaceObj.Add<InterfaceController>();
             iManager = interfaceObj.Add<InterfaceManager>();
             uiSound = Sound(interfaceObj, 5);
             iManager.soundEvent = uiSound;
 
             // GameManager comes after the interface, whose Start it needs first.
-            gmObj = Obj("GameManager", (Transform)null, "GameManager");
+            GameObject gmObj = Obj("GameManager", null, "GameManager");
             gameManager = gmObj.Add<GameManager>();
             BotNames botNames = gmObj.Add<BotNames>();
             botNames.parent = bots.transform;
@@ -87,7 +83,7 @@ namespace GameHost
             money.evoPointsLables = new Text[0];
             lifeManager = gmObj.Add<LifeManager>();
 
-            GameObject input = Obj("Input", (Transform)null);
+            GameObject input = Obj("Input");
             gameManager.managers = new Managers
             {
                 inputController = input.Add<InputControl>(),
@@ -101,10 +97,10 @@ namespace GameHost
                 moneyManager = money,
                 lifeManager = lifeManager,
             };
-            StuffGenerator coins = Obj("CoinGenerator", (Transform)null).Add<StuffGenerator>();
+            StuffGenerator coins = Obj("CoinGenerator").Add<StuffGenerator>();
             coins.pref = Prefabs.Pickup(StuffType.Coin);
             coins.count = 10;
-            StuffGenerator evo = Obj("EvoGenerator", (Transform)null).Add<StuffGenerator>();
+            StuffGenerator evo = Obj("EvoGenerator").Add<StuffGenerator>();
             evo.pref = Prefabs.Pickup(StuffType.Evo);
             evo.count = 3;
             gameManager.managers.coinGenerator = coins;
@@ -117,9 +113,8 @@ namespace GameHost
             gameManager.levelStages = new[] { 3, 2, 3, 4, 3 };
             gameManager.levelAmbient = None;
 
-            Obj("Language", (Transform)null).Add<LanguageManager>();
-            loading = Obj("LoadingScreen", (Transform)null);
-            loading.Add<LoadingScreen>();
+            Obj("Language").Add<LanguageManager>();
+            Obj("LoadingScreen").Add<LoadingScreen>();
         }
 
         /// <summary>The five level slots and the events' slot (index 5).</summary>
@@ -234,7 +229,7 @@ namespace GameHost
         /// <summary>The ad service's wrapper.</summary>
         protected ADSManager Ads()
         {
-            GameObject ads = Obj("Ads", (Transform)null);
+            GameObject ads = Obj("Ads");
             ADSManager manager = ads.Add<ADSManager>();
             manager.moneyManager = money;
             manager.lifemanager = lifeManager;

@@ -23,11 +23,6 @@ namespace GameHost
             return go;
         }
 
-        public static GameObject Obj(string name, Component parent, string tag = null, bool active = true)
-        {
-            return Obj(name, parent.transform, tag, active);
-        }
-
         /// <summary>A prefab asset: never gets messages until it is instantiated.</summary>
         public static GameObject Asset(string name, string tag = null)
         {

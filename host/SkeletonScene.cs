@@ -23,14 +23,14 @@ namespace GameHost
             PlayScreen();
             HiddenDefaults();
             Ads();
-            gameManager.levelAmbient = new[] { Obj("EventAmbient", (Transform)null, null, false) };
+            gameManager.levelAmbient = new[] { Obj("EventAmbient", null, null, false) };
 
-            GameObject initializer = Obj("SkillButtons", (Transform)null);
+            GameObject initializer = Obj("SkillButtons");
             initializer.Add<SE_SkillBtnInitializer>().skillBtns = skillsButtons;
             // The interface manager of the main scene holds them there; here the initializer does.
             iManager.skillsBtns = new SkillsButtons { divideBtn = Btn("Unused.Divide", canvas.transform, false), shotBtn = Btn("Unused.Shot", canvas.transform, false), teleportBtn = Btn("Unused.Teleport", canvas.transform, false), shotLable = Obj("Unused.ShotLable", canvas.transform, null, false), teleportLable = Obj("Unused.TeleportLable", canvas.transform, null, false) };
 
-            GameObject eventObj = Obj("SkeletonEvent", (Transform)null);
+            GameObject eventObj = Obj("SkeletonEvent");
             eventObj.Add<SkeletonEvenManager>().completeMass = 1500f;
 
             GameObject root = Obj("SkeletonUI", canvas.transform);

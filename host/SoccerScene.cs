@@ -35,10 +35,10 @@ namespace GameHost
             Sound(root, 1);
 
             // Created after the GameManager, whose Start runs first: the event starts the run.
-            GameObject eventObj = Obj("SoccerEvent", (Transform)null);
+            GameObject eventObj = Obj("SoccerEvent");
             eventObj.Add<Soccer_EventManager>().stageMasses = new float[] { 300, 500, 800, 1200, 1600 };
             eventObj.Add<Soccer_Timer>();
-            GameObject music = Obj("Music", (Transform)null);
+            GameObject music = Obj("Music");
             AudioSource source = music.Add<AudioSource>();
             source.clip = new AudioClip { name = "SoccerTheme" };
             source.loop = true;

@@ -10,7 +10,7 @@ namespace GameHost
     {
         public static void Build()
         {
-            UnityEngine.GameObject vk = Obj("[VKManager]", (UnityEngine.Transform)null, "VKManager");
+            UnityEngine.GameObject vk = Obj("[VKManager]", null, "VKManager");
             vk.Add<VKManager>();
             VKPost post = vk.Add<VKPost>();
             for (int i = 0; i < post.levelURL.Length; i++)
