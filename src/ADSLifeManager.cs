@@ -65,6 +65,7 @@ public class ADSLifeManager : MonoBehaviour
             if (count == deathCountToShow && AvailableADS())
             {
                 adsManager.ShowSkippedVideo();
+                Reset();
             }
 
             //Смотрим все обстоятельства и выбираем какую кнопку покаызвать 
@@ -85,8 +86,6 @@ public class ADSLifeManager : MonoBehaviour
                     gameOver.SetState_ContinueButton(true);
                 }
             }
-
-            Reset();
         }
         else
         {

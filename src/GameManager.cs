@@ -188,8 +188,8 @@ public class GameManager : MonoBehaviour {
         // Загружаем жизни
         maxLifes = PlayerPrefs.GetInt("MaxLifes", 5);
 
-        // On WebGL the profile value replaces the one from PlayerPrefs.
-        if (isWebGL) {
+        // On WebGL the server's value replaces the one from PlayerPrefs, when it sent one.
+        if (isWebGL && VKManager.UserMaxLifesLoad != 0) {
             maxLifes = VKManager.UserMaxLifesLoad;
         }
 
@@ -647,7 +647,9 @@ public class GameManager : MonoBehaviour {
         PlayerControl control = p.GetComponent<PlayerControl>();
         p.GetComponentInChildren<Renderer>().material.color = color;
         control.startInRandomPos = false;
+        control.defMassAppearance = false;
         control.mass = mass;
+        player = p;
         control.nextLevelMass = GetMassToEvoluate();
         // The camera and input are moved to the duplicate, so it becomes the controlled player.
         cam.target = p.transform;
@@ -865,6 +867,7 @@ public class GameManager : MonoBehaviour {
 
         PlayerPrefs.SetInt("Level", level);
         PlayerPrefs.SetInt("Stage", stage);
+        PlayerPrefs.Save();
         // On WebGL, level and stage are also sent to the web profile. Mass is kept only in
         // PlayerPrefs.
         if (isWebGL) {

@@ -189,10 +189,10 @@ public class LetController : MonoBehaviour
                 level %= 5;
             }
 
+            playersInRadiusCount--;
             if (gameManager.levelOptions[level - 1].letMotionType == LetMotionType.RandomMove) {
                 Log("Player " + collision.transform.name + " exit");
 
-                playersInRadiusCount--;
                 if (playersInRadiusCount == 0)
                 {
                     GoToPoint();

@@ -414,7 +414,7 @@ public class PlayerControl : MonoBehaviour
                 Debug.Log("Mass: " + mass);
             }
         }
-        else if (!isSubPart)
+        else if (!isSubPart && defMassAppearance)
         {
             if (gameManager.startBig > 0 || GameManager.alwaysBig)
             {
@@ -424,6 +424,12 @@ public class PlayerControl : MonoBehaviour
                 if (SceneManager.GetActiveScene().name == "SoccerEvent")
                 {
                     mass = defaultMass;
+                }
+                else if (!GameManager.alwaysBig)
+                {
+                    // A bought big start is used up by the run that starts big.
+                    gameManager.startBig--;
+                    PlayerPrefs.SetInt("StartBig", gameManager.startBig);
                 }
             }
             else

@@ -2,6 +2,15 @@ using UnityEngine;
 
 public class SE_UIPopupScreen : UI_Element
 {
+    private void Start()
+    {
+        // Once its OK has been pressed, the popup stays closed.
+        if (UI_MainMenu.IsPopupShowed())
+        {
+            Hide();
+        }
+    }
+
     public void OnOkBtnClick()
     {
         // Marks the event popup as seen.

@@ -23,6 +23,8 @@ public class SkeletonEvenManager : MonoBehaviour
         if (instance == this)
         {
             instance = null;
+            // The event ends with its scene, and its transition screen with it.
+            LevelTransite_UI.isShown = false;
         }
     }
 

@@ -130,7 +130,7 @@ public class UI_MainMenu : UI_Element
         isEventComplete = ConvertToBool(PlayerPrefs.GetInt(startEventKey));
     }
 
-    private bool IsPopupShowed()
+    public static bool IsPopupShowed()
     {
         if (PlayerPrefs.HasKey("SKELETON_POPUP") == true)
         {

@@ -134,6 +134,7 @@ public class EventTests : GameTest
 
         Click("SE.Transite.Again");
         Assert.Equal("SkeletonEvent", SceneManager.GetActiveScene().name);
+        Assert.False(Shown("SEPopup"));
         Assert.False(LevelTransite_UI.isShown);
         ReachTheSkeletonMass();
         Click("SE.Transite.Complete");

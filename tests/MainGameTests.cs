@@ -135,6 +135,17 @@ public class TutorialAndMenuTests : GameTest
         Assert.Equal(3, GameObject.FindGameObjectsWithTag("Evo").Length);
         Assert.True(CanPress("TopBar.LifesPlus"));
         Assert.True(CanPress("TopBar.MoneyPlus"));
+
+        // A bought big start is used up by the run that starts big.
+        Start(prefs: () => PlayerPrefs.SetInt("StartBig", 1));
+        Click("Menu.Start");
+        Frames(1);
+        Assert.True(Player.mass > 1900f);
+        BeEaten();
+        Click("GameOver.Retry");
+        Frames(1);
+        Assert.InRange(Player.mass, 9.9f, 20f);
+        Assert.Equal(0, PlayerPrefs.GetInt("StartBig"));
     }
 
     [Fact]

@@ -65,6 +65,18 @@ public class PlayTests : GameTest
         Frames(1);
         Assert.InRange(Player.mass, 399f, 400f);
         Assert.True(Vector3.Distance(bot.transform.position, Player.transform.position) > 3f);
+
+        // Eaten while it has a part: the part, with its mass, becomes the player.
+        host.Execute("axis 1 0");
+        Frames(2);
+        Click("Play.Divide");
+        host.Execute("axis 0 0");
+        float partMass = GameObject.FindGameObjectWithTag("MyPart").GetComponent<PlayerSubpartController>().mass;
+        GameObject eaten = Game.player;
+        BeEaten(Player.mass);
+        Frames(1);
+        Assert.NotEqual(eaten, Game.player);
+        Assert.InRange(Player.mass, partMass - 1f, partMass);
     }
 
     [Fact]
@@ -126,8 +138,15 @@ public class PlayTests : GameTest
     [Fact]
     public void HazardsPushOnRandomMoveLevelsSplitOnContactAndWearTheLevelSkin()
     {
-        StartRun(() => PlayerPrefs.SetInt("Level", 2));
+        StartRun(() => PlayerPrefs.SetInt("Stage", 3));
         Transform let = GameObject.Find("Let1").transform;
+        // A touch on a still level, then the next level moves its hazards.
+        Player.transform.position = let.position + new Vector3(1.4f, 0f);
+        Frames(1);
+        Player.transform.position = let.position + new Vector3(15f, 0f);
+        Player.mass = 3000f;
+        Frames(190);
+        Assert.Equal(2, Game.level);
         Assert.True(let.Find("Skin2").gameObject.activeSelf);
         Assert.False(let.Find("Skin1").gameObject.activeSelf);
 
@@ -176,6 +195,13 @@ public class PlayTests : GameTest
         Assert.False(Shown("GameOver"));
         Assert.Equal(1f, Time.timeScale);
         Assert.InRange(Player.mass, 9.9f, 20f);
+
+        // Every third death with lives left shows a video.
+        BeEaten();
+        Click("GameOver.Retry");
+        Assert.DoesNotContain("Ad shown", Printed);
+        BeEaten();
+        Assert.Contains("Ad shown: default", Printed);
     }
 
     [Fact]
@@ -251,7 +277,12 @@ public class PlayTests : GameTest
         Frames(2);
         Player.mass = 200f;
         host.Execute("send GameManager OnApplicationPause True");
-        Assert.InRange(PlayerPrefs.GetFloat("Mass", 0f), 199f, 200f);
+
+        // Killed in the background, with no quit.
+        Start(prefsFile: prefs);
+        Assert.InRange(Game.savedMass, 199f, 200f);
+        Click("Menu.Start");
+        Frames(2);
         Player.mass = 250f;
         host.Execute("quit");
 

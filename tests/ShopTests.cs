@@ -69,6 +69,16 @@ public class ShopTests : GameTest
         Click("TopBar.MoneyPlus");
         Assert.True(Shown("Shop"));
         Assert.False(Game.paused);
+
+        // Left from the skeleton event's transition screen through its pause menu.
+        host.Load("SkeletonEvent");
+        Player.mass = 1500f;
+        Frames(2);
+        Click("SE.Pause");
+        Click("SE.Pause.Menu");
+        Click("Menu.Start");
+        Click("TopBar.LifesPlus");
+        Assert.True(Shown("Shop"));
     }
 
     [Fact]

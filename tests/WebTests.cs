@@ -60,6 +60,10 @@ public class WebTests : GameTest
     [Fact]
     public void LevelLivesCoinsAndMaxLivesGoToTheServerAndComeBack()
     {
+        // A returning user with no lives on the server keeps the device's.
+        StartWeb("Ivan Petrov 557");
+        Assert.Equal(5, Game.maxLifes);
+
         StartWeb("Ivan Petrov 555", tutorial: "NaN");
         Click("Tutorial.Skip");
         host.Execute("send [VKManager] Receive_ActualEvoPoints 40");
