@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Игровые настройки. Held by Managers.settings; nothing reads it yet.
+/// The game settings, held by Managers.settings; nothing reads them yet.
 /// </summary>
 public class GameSettings : MonoBehaviour
 {

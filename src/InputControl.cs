@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Скрипт обработки ввода с клавиатуры. Moves the controlled creature by the movement axes while
-/// the game is played and not paused.
+/// Keyboard input: moves the controlled creature by the movement axes while the game is played and
+/// not paused.
 /// </summary>
 public class InputControl : MonoBehaviour
 {
@@ -44,7 +44,7 @@ public class InputControl : MonoBehaviour
 
     private void Update()
     {
-        if (playerControl == null || GameManager.instance == null)
+        if (playerControl == null)
         {
             return;
         }

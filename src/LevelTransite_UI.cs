@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Рисунок перехода на следующий уровень и его название. Shown for a moment, then it starts the next
-/// stage or level through GameManager.PrepareNextLevel and hides.
+/// The picture of the transition to the next stage or level, with its title. Shown for a moment, then
+/// it starts the next stage or level through GameManager.PrepareNextLevel and hides.
 /// </summary>
 public class LevelTransite_UI : MonoBehaviour
 {
@@ -25,25 +25,15 @@ public class LevelTransite_UI : MonoBehaviour
         // The title names what comes next: a new level starts at stage 1.
         if (levelChange)
         {
-            title.text = GetWord("LEVEL") + " " + (gameManager.level + 1);
+            title.text = LanguageManager.instance.GetWord("LEVEL") + " " + (gameManager.level + 1);
         }
         else
         {
-            title.text = GetWord("STAGE") + " " + gameManager.level + "." + (gameManager.stage + 1);
+            title.text = LanguageManager.instance.GetWord("STAGE") + " " + gameManager.level + "." + (gameManager.stage + 1);
         }
 
         isShown = true;
         StartCoroutine("Transition_Proc");
-    }
-
-    private string GetWord(string key)
-    {
-        if (LanguageManager.instance == null)
-        {
-            return key;
-        }
-
-        return LanguageManager.instance.GetWord(key);
     }
 
     /// <summary>

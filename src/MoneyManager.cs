@@ -62,19 +62,11 @@ public class MoneyManager : MonoBehaviour
         UpdateEvoPoints();
     }
 
-    /// <summary>
-    /// Adds coins, and evo points when a second value is given: AddCoins(200, 0) adds coins only.
-    /// </summary>
     public void AddCoins(int count, int evoCount = 0)
     {
         coins += count;
         SaveCoins();
         UpdateCoins();
-
-        if (evoCount != 0)
-        {
-            AddEvoPoints(evoCount);
-        }
     }
 
     public void SpendCoins(int count)
@@ -125,7 +117,7 @@ public class MoneyManager : MonoBehaviour
         PlayerPrefs.Save();
     }
 
-    public void UpdateCoins()
+    private void UpdateCoins()
     {
         foreach (Text lable in coinsLables)
         {

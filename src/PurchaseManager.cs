@@ -83,12 +83,6 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
 
     private void BuyProduct(string productId)
     {
-        if (!isInitialized)
-        {
-            Debug.Log("Store is not initialized.");
-            return;
-        }
-
         storeController.InitiatePurchase(productId);
     }
 

@@ -30,39 +30,22 @@ public class SkillsButtons
 
     private SkillsController GetPlayerSkills()
     {
-        if (InputControl.instance == null || InputControl.instance.playerControl == null)
-        {
-            return null;
-        }
-
         return InputControl.instance.playerControl.GetComponent<SkillsController>();
     }
 
     private void OnDivideBtnClick()
     {
-        SkillsController skills = GetPlayerSkills();
-        if (skills != null)
-        {
-            skills.UseDivide();
-        }
+        GetPlayerSkills().UseDivide();
     }
 
     private void OnShotBtnClick()
     {
-        SkillsController skills = GetPlayerSkills();
-        if (skills != null)
-        {
-            skills.UseShot();
-        }
+        GetPlayerSkills().UseShot();
     }
 
     private void OnTeleportBtnClick()
     {
-        SkillsController skills = GetPlayerSkills();
-        if (skills != null)
-        {
-            skills.UseTeleport();
-        }
+        GetPlayerSkills().UseTeleport();
     }
 
     // Infinite skills show no count.

@@ -27,7 +27,7 @@ public class SkillsController : MonoBehaviour
         teleport.isAvailable = true;
 
         // The player's skills use the play screen's buttons, which a new player finds enabled.
-        if (isPlayer && InterfaceController.instance != null)
+        if (isPlayer)
         {
             divide.button = InterfaceController.instance.divideButton;
             shot.button = InterfaceController.instance.shotButton;

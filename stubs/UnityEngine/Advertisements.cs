@@ -16,8 +16,7 @@ namespace UnityEngine.Advertisements
     {
         public static bool isInitialized { get; private set; }
 
-        public static void Initialize(string gameId) => Initialize(gameId, false);
-        public static void Initialize(string gameId, bool testMode) => isInitialized = true;
+        public static void Initialize(string gameId) => isInitialized = true;
 
         /// <summary>True after Initialize.</summary>
         public static bool IsReady() => isInitialized;
