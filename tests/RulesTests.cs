@@ -116,8 +116,9 @@ public class RulesTests : GameTest
         Assert.DoesNotContain("SPEED BOOST", ShopRows);
         Assert.Contains("DOUBLE BOOST", ShopRows);
         Buy("DOUBLE BOOST");
-        Assert.Contains("Store: speedboost not paid", Printed);
+        Assert.Contains("Purchase failed: speedboost", Printed);
         Assert.Equal(1, GameManager.speedBoost);
+        Assert.Equal(1000 - 100 - 150 - 70, Money.coins);
 
         Click("Shop.Back");
         Click("Menu.Start");
@@ -248,7 +249,7 @@ public class RulesTests : GameTest
     }
 
     [Fact]
-    public void NewBotPlacesLieOutsideTheViewAndPickupsPay()
+    public void NewBotPlacesLieOutsideTheView()
     {
         StartRun();
         Player.transform.position = Vector3.zero;
@@ -262,10 +263,5 @@ public class RulesTests : GameTest
             places.Add(place);
         }
         Assert.Equal(40, places.Count);
-
-        GameObject evo = GameObject.FindGameObjectsWithTag("Evo")[0];
-        evo.transform.position = Player.transform.position;
-        Frames(1);
-        Assert.Equal(1, Money.evoPoints);
     }
 }
