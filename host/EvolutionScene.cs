@@ -148,7 +148,7 @@ namespace GameHost
 
             GameObject chestObj = Obj("Chest", mainMenu.transform);
             chest = chestObj.Add<Chest>();
-            chest.rewardLable = Obj("RewardLable", chestObj.transform, null, false);
+            chest.rewardLable = Label("RewardLable", chestObj.transform, "REWARD!", false).gameObject;
             iController.chest = chest;
 
             ads = Ads();
@@ -211,6 +211,7 @@ namespace GameHost
             ads.GetComponent<ADSLifeManager>().gameOver = gameOver;
 
             // The ad countdown: after continuing for an ad, the run starts again with the kept mass.
+            // Only then: hiding the game over and leaving the run switch it off.
             adsTimer = Screen("AdsTimer", Obj("AdsTimer", playScreen.transform, null, false));
             ADSTiming timing = adsTimer.Add<ADSTiming>();
             timing.adsLabel = Label("Label", adsTimer.transform);
@@ -316,12 +317,12 @@ namespace GameHost
 
         void Reactors()
         {
-            iController.gameOverReactor = React(Objs(gameOverScreen), Objs(playScreen, adsTimer));
+            iController.gameOverReactor = React(Objs(gameOverScreen, adsTimer), Objs(playScreen));
             iController.startGameReactor = React(Objs(nameScreen), Objs(mainMenu));
             iController.shopReactor = React(Objs(shop, topBar), Objs(mainMenu));
             iController.showExitGameDialog = React(Objs(exitDialog), None);
             iController.goGameReactor = React(Objs(playScreen, topBar), Objs(mainMenu, nameScreen));
-            iController.exitFromGameReactor = React(Objs(mainMenu, chest.gameObject), Objs(playScreen, pauseMenu, gameOverScreen, topBar, shop));
+            iController.exitFromGameReactor = React(Objs(mainMenu, chest.gameObject), Objs(playScreen, pauseMenu, gameOverScreen, topBar, shop, adsTimer));
             iController.settinsReactor = React(Objs(settings), Objs(mainMenu));
             iController.tutorialReactor = React(Objs(tutorialScreen, tutorial, topBar), Objs(mainMenu));
             iController.mainMenuReactor = React(Objs(mainMenu, chest.gameObject), Objs(tutorialScreen, settings, nameScreen, topBar));

@@ -84,7 +84,8 @@ namespace GameHost
                     default: output.WriteLine("Unknown command: " + words[0]); break;
                 }
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException
+                || e is InvalidCastException || e is OverflowException)
             {
                 output.WriteLine("Bad command: " + line.Trim());
             }
@@ -167,10 +168,17 @@ namespace GameHost
             input.text = text;
         }
 
-        /// <summary>A message from the web page, as SendMessage delivers it: the method of that
-        /// name on the object's scripts, with the argument converted to its parameter.</summary>
+        /// <summary>A message, as SendMessage delivers it: the method of that name on the object's
+        /// scripts, with the argument converted to its parameter. Only what the page and the device
+        /// send: the page's answers to "[VKManager]" on WebGL, and the app's OnApplicationPause.</summary>
         void Send(string objectName, string method, string argument)
         {
+            bool fromPage = Application.platform == RuntimePlatform.WebGLPlayer && objectName == "[VKManager]" && method.StartsWith("Receive_");
+            if (!fromPage && method != "OnApplicationPause")
+            {
+                output.WriteLine("Neither the page nor the device sends " + method + " to " + objectName);
+                return;
+            }
             GameObject target = GameObject.Find(objectName);
             if (target == null)
             {

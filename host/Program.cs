@@ -22,7 +22,13 @@ namespace GameHost
                 switch (args[i])
                 {
                     case "--webgl": webgl = true; break;
-                    case "--lang": language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i], true); break;
+                    case "--lang":
+                        if (!Enum.TryParse(args[++i], true, out language))
+                        {
+                            Console.WriteLine("Unknown language: " + args[i]);
+                            return 1;
+                        }
+                        break;
                     case "--seed": seed = int.Parse(args[++i]); break;
                     case "--prefs": prefs = args[++i]; break;
                     default: scene = args[i]; break;

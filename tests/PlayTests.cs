@@ -174,6 +174,7 @@ public class PlayTests : GameTest
         Click("GameOver.Retry");
         Frames(1);
         Assert.False(Shown("GameOver"));
+        Assert.False(Shown("AdsTimer"));
         Assert.Equal(1f, Time.timeScale);
         Assert.InRange(Player.mass, 9.9f, 20f);
     }

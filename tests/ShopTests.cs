@@ -31,6 +31,11 @@ public class ShopTests : GameTest
         Buy("15 EVO POINTS");
         Assert.Contains("Store: evo15 not paid", Printed);
         Assert.Equal(0, Money.evoPoints);
+
+        foreach (string send in new[] { "BuySpeedBoost 2", "BuyRemoveADS", "BuyInfShots", "AddEvoPoints 500" }) host.Execute("send GameManager " + send);
+        Assert.Equal(0, Money.evoPoints);
+        Assert.True(GameManager.adsEnable && !GameManager.infShots && GameManager.speedBoost == 0);
+        Assert.Equal(1, GameHost.Program.Main(new[] { "--lang", "Klingon" }));
     }
 
     [Fact]
@@ -82,6 +87,8 @@ public class ShopTests : GameTest
         Click("Menu.Chest");
         Assert.Equal(50, Money.coins);
         Assert.True(Shown("RewardLable"));
+        host.Execute("state");
+        Assert.Contains("screen MainMenu: Ivan | REWARD!", Printed);
 
         StoreStandIn.paymentsApproved = true;
         Click("Menu.Shop");
@@ -110,6 +117,10 @@ public class ShopTests : GameTest
         Assert.Equal("ADS (0)", TextOf("AdsTimer/Label"));
         Assert.True(player == null);
         Assert.InRange(Player.mass, 99f, 101f);
+        Click("Play.Pause");
+        Click("Pause.Exit");
+        Click("Menu.Start");
+        Assert.False(Shown("AdsTimer"));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -60,28 +61,36 @@ public class WebTests : GameTest
     [Fact]
     public void LevelLivesCoinsAndMaxLivesGoToTheServerAndComeBack()
     {
-        StartWeb("Ivan Petrov 555", tutorial: "NaN");
+        StartWeb("Ivan Petrov 12345", tutorial: "NaN");
         Click("Tutorial.Skip");
         host.Execute("send [VKManager] Receive_ActualEvoPoints 40");
         Click("Menu.Shop");
         Click("Shop.Consumable");
         Buy("+1 MAX LIFE");
-        Assert.Contains("GameServer: SaveCoins id=555 coins=200", Printed);
-        Assert.Contains("GameServer: SaveMaxLifes id=555 maxLifes=6", Printed);
+        Assert.Contains("GameServer: SaveCoins id=12345 coins=200", Printed);
+        Assert.Contains("GameServer: SaveMaxLifes id=12345 maxLifes=6", Printed);
         Click("Shop.Back");
         Click("Menu.Start");
         Frames(2);
         Game.managers.networkManager.KillPlayer();
         host.Quit();
-        Assert.Contains("GameServer: SaveLifes id=555 lifes=5", Printed);
+        Assert.Contains("GameServer: SaveLifes id=12345 lifes=5", Printed);
         Assert.Contains("maxLifes=6", Printed);
-        Assert.Contains("GameServer: SaveLevel id=555 level=1 stage=1", Printed);
+        Assert.Contains("GameServer: SaveLevel id=12345 level=1 stage=1", Printed);
 
-        StartWeb("Ivan Petrov 555");
-        Assert.Equal(200, Money.coins);
+        // The README's web example, typed as written, in a new start of the host (no user id yet):
+        // the returning user's 200 coins, the daily 50 and the tutorial's 200.
+        typeof(VKManager).GetProperty(nameof(VKManager.UserID)).SetValue(null, null);
+        Start("VK", firstPlay: true, webgl: true);
+        string readme = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../README.md"));
+        readme = readme.Substring(readme.IndexOf("    send [VKManager] Receive_UserData"));
+        foreach (string line in readme.Substring(0, readme.IndexOf("    state")).Split('\n')) host.Execute(line);
+        Assert.Equal(450, Money.coins);
         Assert.Equal(5, Game.lifes);
         Assert.Equal(6, Game.maxLifes);
 
+        host.Execute("send [VKManager] Receive_ActualEvoPoints 99999999999");
+        Assert.Contains("Bad command: send [VKManager] Receive_ActualEvoPoints 99999999999", Printed);
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + FreePort());
         host.Quit();
         Frames(1);
