@@ -29,7 +29,7 @@ public class ShopTests : GameTest
 
         Click("Shop.Bank");
         Buy("15 EVO POINTS");
-        Assert.Contains("Store: evo15 not paid", Printed);
+        Assert.Contains("Purchase failed: evo15", Printed);
         Assert.Equal(0, Money.evoPoints);
 
         foreach (string send in new[] { "BuySpeedBoost 2", "BuyRemoveADS", "BuyInfShots", "AddEvoPoints 500" }) host.Execute("send GameManager " + send);
@@ -48,7 +48,7 @@ public class ShopTests : GameTest
         Assert.True(GameManager.infShots);
         Assert.DoesNotContain("5 SHOTS", ShopRows);
         Assert.Contains("5 TELEPORTS", ShopRows);
-        Assert.False(GameObject.Find("PlayScreen") != null);
+        Assert.Null(GameObject.Find("PlayScreen"));
     }
 
     [Fact]
@@ -138,13 +138,14 @@ public class ShopTests : GameTest
     {
         string prefs = Path.GetTempFileName();
         File.Delete(prefs);
-        Start(prefsFile: prefs, prefs: () => PlayerPrefs.SetInt("Coins", 30));
-        Assert.Equal("30", Money.coinsLables[0].text);
-        Click("Menu.Chest");
-        Assert.Equal("80", Money.coinsLables[0].text);
+        Start(prefsFile: prefs, prefs: () => PlayerPrefs.SetInt("Coins", 50));
+        Assert.Equal("50", Money.coinsLables[0].text);
+        Click("Menu.Shop");
+        Buy("5 SHOTS");
+        Assert.Equal("10", Money.coinsLables[0].text);
         host.Quit();
         Start(prefsFile: prefs);
-        Assert.Equal(80, Money.coins);
+        Assert.Equal(10, Money.coins);
         File.Delete(prefs);
     }
 
