@@ -10,6 +10,7 @@ public class EventTests : GameTest
     public void SoccerStageRunsAgainstTheTimerAndNextSavesTheNextStage()
     {
         Start("SoccerEvent");
+        Assert.Equal(1, GameObject.Find("Music").GetComponent<AudioSource>().playCount);
         Frames(1);
         Assert.Equal("01:00", TextOf("PlayScreen/Timer/Time"));
         Assert.Equal("STAGE 1", TextOf("PlayScreen/Timer/Stage"));

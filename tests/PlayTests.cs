@@ -83,8 +83,8 @@ public class PlayTests : GameTest
         Assert.Equal(ActionType.Hunt, brain.actionType);
 
         Player.mass = 2500f;
-        bot.transform.position = Player.transform.position + new Vector3(5f, 0f);
-        Frames(90);
+        BotAt(Player.transform.position + new Vector3(5f, 0f), bot.mass);
+        Frames(60);
         Assert.Equal(ActionType.Run, brain.actionType);
         Assert.True(Vector3.Distance(bot.transform.position, Player.transform.position) > 5f);
     }
@@ -135,6 +135,14 @@ public class PlayTests : GameTest
         Player.transform.position = let.position + new Vector3(1.4f, 0f);
         Frames(1);
         Assert.True(let.GetComponent<Rigidbody2D>().velocity.x > 0f);
+
+        // Eaten in its range: the hazard lets the player go and pushes toward the next one.
+        BeEaten();
+        Click("GameOver.Retry");
+        Frames(1);
+        Player.transform.position = let.position - new Vector3(1.4f, 0f);
+        Frames(1);
+        Assert.True(let.GetComponent<Rigidbody2D>().velocity.x < 0f);
 
         Player.transform.position = let.position;
         Frames(1);
@@ -217,9 +225,17 @@ public class PlayTests : GameTest
         Click("Play.Pause");
         Assert.True(Shown("PauseMenu"));
         Assert.Equal(0f, Time.timeScale);
+        Vector3 bot = Bots[0].transform.position;
+        float mass = Player.mass;
+        Frames(900);
+        Assert.Equal(5, Game.lifes);
+        Assert.Equal(mass, Player.mass);
+        Assert.Equal(bot, Bots[0].transform.position);
         Click("Pause.Back");
         Assert.False(Shown("PauseMenu"));
         Assert.Equal(1f, Time.timeScale);
+        Frames(1);
+        Assert.NotEqual(bot, Bots[0].transform.position);
 
         host.Execute("key Escape");
         Assert.True(Shown("PauseMenu"));

@@ -52,8 +52,9 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame (Time.frameCount and Time.time advance first): (1) a pending scene load (see SceneManager.LoadScene);
-        /// (2) Start for behaviours that need it, also those created by other Starts; (3) physics: rigidbodies move,
-        /// trigger enter/exit messages, FixedUpdate; (4) Start for behaviours the physics phase made, then Update; (5) coroutines resume; (6) LateUpdate;
+        /// (2) Start for behaviours that need it, also those created by other Starts; (3) physics, once a frame and only
+        /// while Time.timeScale > 0: rigidbodies move, trigger enter/exit messages, FixedUpdate; (4) Start for behaviours
+        /// the physics phase made, then Update; (5) coroutines resume; (6) LateUpdate;
         /// (7) end of frame: pending Destroys take effect and pressed keys are released.
         /// </summary>
         public static void Step()
@@ -63,8 +64,11 @@ namespace UnityEngine
             Input.BeginFrame();
             if (SceneManager.pending != null) LoadPendingScene();
             RunStarts();
-            PhysicsWorld.Step(Time.deltaTime);
-            SendAll(Msg.FixedUpdate);
+            if (Time.timeScale > 0f)
+            {
+                PhysicsWorld.Step(Time.deltaTime);
+                SendAll(Msg.FixedUpdate);
+            }
             RunStarts();
             SendAll(Msg.Update);
             RunCoroutines();
@@ -176,6 +180,11 @@ namespace UnityEngine
             if (g.destroyed || g.isAsset) return;
             foreach (var c in g.components.ToArray())
                 if (c is MonoBehaviour mb) Sync(mb);
+                else if (c is AudioSource a && !a.awoken && !building && g.activeInHierarchy)
+                {
+                    a.awoken = true;
+                    if (a.playOnAwake && a.enabled) a.Play();
+                }
             if (!g.activeInHierarchy)
                 foreach (var c in g.components)
                     if (c is MonoBehaviour mb) foreach (var r in mb.routines.ToArray()) EndRoutine(r);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): only what the game's scripts and the host use.
-// Plain 2D physics: colliders (circle, axis-aligned box), kinematic rigidbodies and trigger enter/exit messages.
+// Plain 2D physics: colliders (circle, axis-aligned box), kinematic rigidbodies and trigger enter/exit messages (exits also
+// for a collider destroyed or deactivated inside a trigger, as with Physics2D.callbacksOnDisable on).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +10,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         [SerializeField] bool m_IsTrigger;
-        internal bool liveNow;   // set each physics step
 
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
 
@@ -30,9 +30,10 @@ namespace UnityEngine
         public Vector2 size { get => m_Size; set => m_Size = value; }
     }
 
-    /// <summary>Moves by velocity * deltaTime and turns by angularVelocity * deltaTime each frame; mass 1.</summary>
+    /// <summary>Moves by velocity * deltaTime and turns by angularVelocity * deltaTime each physics step; mass 1.</summary>
     public class Rigidbody2D : Component
     {
+        internal Vector2? target;   // set by MovePosition for the next physics step
         public Vector2 velocity { get; set; }
         /// <summary>Degrees per second.</summary>
         public float angularVelocity { get; set; }
@@ -44,12 +45,8 @@ namespace UnityEngine
             set => transform.rotation = Quaternion.Euler(0f, 0f, value);
         }
 
-        /// <summary>Sets the transform's position at once (z kept).</summary>
-        public void MovePosition(Vector2 position)
-        {
-            var p = transform.position;
-            transform.position = new Vector3(position.x, position.y, p.z);
-        }
+        /// <summary>The next physics step sets the transform's position there (z kept), before velocity; the last call wins.</summary>
+        public void MovePosition(Vector2 position) => target = position;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
             velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
@@ -74,6 +71,8 @@ namespace UnityEngine
             foreach (var rb in Engine.bodies.ToArray())
             {
                 if (rb.destroyed || rb.go.isAsset || !rb.go.activeInHierarchy) continue;
+                if (rb.target is Vector2 m) rb.transform.position = new Vector3(m.x, m.y, rb.transform.position.z);
+                rb.target = null;
                 if (rb.velocity.x != 0f || rb.velocity.y != 0f) rb.transform.position += (Vector3)(rb.velocity * dt);
                 if (rb.angularVelocity != 0f) rb.rotation += rb.angularVelocity * dt;
             }
@@ -81,8 +80,7 @@ namespace UnityEngine
             shapes.Clear();
             foreach (var c in Engine.colliders)
             {
-                c.liveNow = Live(c);
-                if (!c.liveNow) continue;
+                if (!Live(c)) continue;
                 var t = c.transform;
                 Vector3 p = t.position, s = t.lossyScale;
                 var sh = new Shape { c = c, trigger = c.isTrigger, x = p.x, y = p.y };
@@ -112,12 +110,13 @@ namespace UnityEngine
                 }
             }
 
-            // Exits (pairs that stopped overlapping while both colliders are still live), then enters; in collider order.
+            // Exits (pairs that stopped overlapping, or whose collider was destroyed or deactivated) to the live
+            // colliders, then enters; in collider order.
             foreach (var (a, b) in previous)
-                if (!currentKeys.Contains((a.id, b.id)) && a.liveNow && b.liveNow && Live(a) && Live(b))
+                if (!currentKeys.Contains((a.id, b.id)))
                 {
-                    Send(a, Msg.OnTriggerExit2D, b);
-                    Send(b, Msg.OnTriggerExit2D, a);
+                    if (Live(a)) Send(a, Msg.OnTriggerExit2D, b);
+                    if (Live(b)) Send(b, Msg.OnTriggerExit2D, a);
                 }
             foreach (var (a, b) in enters)
             {

@@ -108,9 +108,13 @@ namespace UnityEngine
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] bool m_Loop;
+        [SerializeField] bool m_PlayOnAwake = true;
+        internal bool awoken;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
+        /// <summary>On by default: Play() when its object is first active (once the scene is built).</summary>
+        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
 
         public void Play()
         {
