@@ -77,14 +77,12 @@ public abstract class GameTest : IDisposable
 
     protected void Frames(int count) => host.Frames(count);
 
-    /// <summary>Puts the first bot there with that mass (also as its body's pending move, which its last
-    /// Update asked for).</summary>
+    /// <summary>Puts the first bot there with that mass.</summary>
     protected static PlayerControl BotAt(Vector3 position, float mass)
     {
         PlayerControl bot = Bots[0].GetComponent<PlayerControl>();
         bot.mass = mass;
         bot.transform.position = position;
-        bot.GetComponent<Rigidbody2D>().MovePosition(position);
         return bot;
     }
 

@@ -52,7 +52,6 @@ public class TutorialAndMenuTests : GameTest
         Transform hunter = eatLesson.transform.Find("Hunter");
         hunter.GetComponent<PlayerControl>().mass = 2000f;
         hunter.position = player.transform.position + new Vector3(0.8f, 0f);
-        hunter.GetComponent<Rigidbody2D>().MovePosition(hunter.position);
         Frames(2);
         Assert.True(eatLesson == null);
         eatLesson = GameObject.Find("Lesson.Eat(Clone)");

@@ -54,6 +54,9 @@ public class PlayTests : GameTest
         Assert.Equal(40f, Player.transform.position.x, 3);
         float halfWidth = Camera.main.orthographicSize * 16f / 9f;
         Assert.True(Camera.main.transform.position.x <= 40f - halfWidth + 0.01f);
+        host.Execute("axis -1 0");
+        Frames(1);
+        Assert.True(Player.transform.position.x < 40f);
     }
 
     [Fact]
@@ -114,17 +117,9 @@ public class PlayTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("Shot"));
         Assert.Equal("1", TextOf("Play.Shot/ShotCount"));
         Assert.False(CanPress("Play.Shot"));
+        host.Execute("axis 1 0");
         Frames(121);
         Assert.True(CanPress("Play.Shot"));
-
-        Vector3 before = Player.transform.position;
-        Click("Play.Teleport");
-        Assert.NotEqual(before, Player.transform.position);
-        Assert.True(Player.immortal);
-        Assert.Equal(0, Game.teleportCount);
-        Frames(301);
-        Click("Play.Teleport");
-        Assert.True(CanPress("Play.Teleport"));
 
         Player.mass = 50f;
         Click("Play.Divide");
@@ -133,6 +128,19 @@ public class PlayTests : GameTest
         Click("Play.Divide");
         Assert.NotNull(GameObject.FindGameObjectWithTag("MyPart"));
         Assert.Equal(150f, Player.mass);
+
+        Vector3 before = Player.transform.position;
+        Click("Play.Teleport");
+        Vector3 spot = Player.transform.position;
+        Assert.True(Vector3.Distance(before, spot) > 1f);
+        Frames(1);
+        host.Execute("axis 0 0");
+        Assert.True(Vector3.Distance(spot, Player.transform.position) < 1f);
+        Assert.True(Player.immortal);
+        Assert.Equal(0, Game.teleportCount);
+        Frames(300);
+        Click("Play.Teleport");
+        Assert.True(CanPress("Play.Teleport"));
     }
 
     [Fact]

@@ -24,7 +24,7 @@ public class RulesTests : GameTest
         Frames(1);
         Assert.InRange(Player.mass, 199f, 200f);
         Assert.InRange(bot.mass, 199f, 200f);
-        BotAt(Player.transform.position + new Vector3(20f, 0f), bot.mass);
+        bot.transform.position = Player.transform.position + new Vector3(20f, 0f);
 
         Player.mass = 300f;
         Player.moveDirection = Vector3.right;

@@ -33,7 +33,6 @@ namespace UnityEngine
     /// <summary>Moves by velocity * deltaTime and turns by angularVelocity * deltaTime each physics step; mass 1.</summary>
     public class Rigidbody2D : Component
     {
-        internal Vector2? target;   // set by MovePosition for the next physics step
         public Vector2 velocity { get; set; }
         /// <summary>Degrees per second.</summary>
         public float angularVelocity { get; set; }
@@ -45,8 +44,13 @@ namespace UnityEngine
             set => transform.rotation = Quaternion.Euler(0f, 0f, value);
         }
 
-        /// <summary>The next physics step sets the transform's position there (z kept), before velocity; the last call wins.</summary>
-        public void MovePosition(Vector2 position) => target = position;
+        /// <summary>Sets the transform's position at once (z kept); nothing while Time.timeScale is 0.</summary>
+        public void MovePosition(Vector2 position)
+        {
+            if (Time.timeScale == 0f) return;
+            var p = transform.position;
+            transform.position = new Vector3(position.x, position.y, p.z);
+        }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
             velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
@@ -71,8 +75,6 @@ namespace UnityEngine
             foreach (var rb in Engine.bodies.ToArray())
             {
                 if (rb.destroyed || rb.go.isAsset || !rb.go.activeInHierarchy) continue;
-                if (rb.target is Vector2 m) rb.transform.position = new Vector3(m.x, m.y, rb.transform.position.z);
-                rb.target = null;
                 if (rb.velocity.x != 0f || rb.velocity.y != 0f) rb.transform.position += (Vector3)(rb.velocity * dt);
                 if (rb.angularVelocity != 0f) rb.rotation += rb.angularVelocity * dt;
             }
