@@ -38,7 +38,10 @@ public class ADSLifeManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
     
     private void Start()

@@ -38,7 +38,10 @@ public class ADSManager : MonoBehaviour
     }
     private void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
     /// <summary>
     /// Unity Ads is initialized only off WebGL, which is why ShowSkippedVideo and

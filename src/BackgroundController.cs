@@ -26,7 +26,10 @@ public class BackgroundController:MonoBehaviour
 
    private void OnDestroy()
    {
-      instance = null;
+      if (instance == this)
+      {
+         instance = null;
+      }
    }
 
    /// <summary>

@@ -75,10 +75,17 @@ public class BotController : MonoBehaviour {
 
     private void OnDisable () {
         StopCoroutine ("Update_Proc");
+        StopCoroutine ("UsingSkills_Proc");
+        // Roaming and its wall cooldown end here, as on deactivation, and their flags are cleared
+        // so that roaming and the wall check start again.
+        StopCoroutine ("FreeMotion_Proc");
+        StopCoroutine ("FreeMotionCooldown_Proc");
+        freePathCor = false;
+        inverseDirection = false;
     }
 
     /// <summary>
-    /// Coroutines are started by name so that OnDisable can stop Update_Proc using the same name.
+    /// Coroutines are started by name so that OnDisable can stop them using the same names.
     /// </summary>
     private void OnEnable () {
         StartCoroutine ("Update_Proc");
@@ -122,7 +129,7 @@ public class BotController : MonoBehaviour {
     }
 
     private void Init () {
-        if (playerController.isInitialised) {
+        if (!playerController.isInitialised) {
             playerController.Init ();
         }
 

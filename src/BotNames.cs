@@ -89,8 +89,8 @@ public class BotNames : MonoBehaviour
     }
 
     /// <summary>
-    /// Frees the first entry with a matching name. Freeing a name that is already free adds it to
-    /// freeNames a second time.
+    /// Frees the first entry with a matching name. An entry that is already free is not added to
+    /// freeNames again.
     /// </summary>
     public bool SetFreeName(string name)
     {
@@ -99,7 +99,10 @@ public class BotNames : MonoBehaviour
             if (x.name == name)
             {
                 x.isBusy = false;
-                freeNames.Add(x);
+                if (!freeNames.Contains(x))
+                {
+                    freeNames.Add(x);
+                }
                 return true;
             }
         }
@@ -169,7 +172,10 @@ public class BotNames : MonoBehaviour
             if (x.name == _name)
             {
                 x.isBusy = false;
-                freeNames.Add(x);
+                if (!freeNames.Contains(x))
+                {
+                    freeNames.Add(x);
+                }
                 break;
             }
         }

@@ -71,6 +71,8 @@ public class CameraController : MonoBehaviour {
         else {
             transform.position = newPos;
         }
+        // A wall moves only its own axis below, so the other axis keeps the smoothed position.
+        newPos = transform.position;
 
         camLeft = cam.ViewportToWorldPoint (new Vector3 (0, 0, cam.nearClipPlane)).x;
         camRight = cam.ViewportToWorldPoint (new Vector3 (1, 0, cam.nearClipPlane)).x;

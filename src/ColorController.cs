@@ -73,12 +73,14 @@ public class ColorController : MonoBehaviour {
     /// Makes color free for player.
     /// </summary>
     public bool SetFreeColor (Color _color) {
-        // Frees only the first entry with that colour. Freeing a colour that is already free adds
-        // it to freeColors a second time.
+        // Frees only the first entry with that colour. An entry that is already free is not added
+        // to freeColors again.
         for (int i = 0; i < colors.Length; i++) {
             if (colors[i].color == _color) {
                 colors[i].isBusy = false;
-                freeColors.Add (colors[i]);
+                if (!freeColors.Contains (colors[i])) {
+                    freeColors.Add (colors[i]);
+                }
                 return true;
             }
         }
@@ -105,7 +107,9 @@ public class ColorController : MonoBehaviour {
         for (int i = 0; i < colors.Length; i++) {
             if (colors [i].color == _color) {
                 colors [i].isBusy = false;
-                freeColors.Add (colors [i]);
+                if (!freeColors.Contains (colors [i])) {
+                    freeColors.Add (colors [i]);
+                }
             }
         }
     }

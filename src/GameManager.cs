@@ -87,7 +87,9 @@ public class GameManager : MonoBehaviour {
         CreateSingleton();
     }
     private void OnDestroy() {
-        instance = null;
+        if (instance == this) {
+            instance = null;
+        }
     }
     // Функция для создания синглтона
     void CreateSingleton() {

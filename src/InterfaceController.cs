@@ -72,7 +72,10 @@ public class InterfaceController : MonoBehaviour
 
     private void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 
     private void CreateSingleton()

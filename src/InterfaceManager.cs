@@ -45,7 +45,10 @@ public class InterfaceManager : MonoBehaviour
 
    private void OnDestroy()
    {
-      instance = null;
+      if (instance == this)
+      {
+         instance = null;
+      }
    }
 
    #endregion

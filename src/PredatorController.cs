@@ -21,8 +21,7 @@ public class PredatorController : MonoBehaviour {
     
     private void Awake()
     {
-        // Searched in children, so it stays null on objects without a BotController. MyPartEatBot
-        // checks it for null before use.
+        // Searched in children, so it stays null on objects without a BotController.
         botController = transform.GetComponentInChildren<BotController>();
         playerController = transform.GetComponent<PlayerControl>();
         playerSubpartController = GetComponent<PlayerSubpartController>();
@@ -196,9 +195,9 @@ public class PredatorController : MonoBehaviour {
 
     void MyPartEatBot(PlayerControl botControl)
     {
-        // When this part's creator is the transform holding botController, the bot takes the part
-        // back through its own PredatorController.
-        if (botController != null && playerSubpartController.creator == botController.transform)
+        // When this part's creator is the bot it touches, the bot takes the part back through its
+        // own PredatorController.
+        if (playerSubpartController.creator == botControl.transform)
         {
             botControl.GetComponentInChildren<PredatorController>().BotEatHisPart(playerSubpartController);
         }
@@ -435,11 +434,11 @@ public class PredatorController : MonoBehaviour {
             else
             {
                 botControl.BotDeath();
-                // Only a bot eater drops the eaten bot's parent from its targets. The drop happens
-                // only when that bot has no split part to continue in.
-                if (playerController.isBot)
+                // A bot's shot drops the eaten bot from its creator's targets. The drop happens only
+                // when that bot has no split part to continue in.
+                if (playerController.creator.GetComponent<PlayerControl>().isBot)
                 {
-                    botController.RemoveOtherPlayer(botControl.transform.parent);
+                    playerController.creator.GetComponentInChildren<BotController>().RemoveOtherPlayer(botControl.transform);
                 }
             }
             Log("My shoot-part eat bot");

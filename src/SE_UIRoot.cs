@@ -21,7 +21,10 @@ public class SE_UIRoot : MonoBehaviour
 
     private void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 
     #endregion

@@ -35,7 +35,10 @@ public class ShopInterfaceController : MonoBehaviour {
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 
     public void ActivateReactor(int index)

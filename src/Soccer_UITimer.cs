@@ -32,12 +32,12 @@ public class Soccer_UITimer : MonoBehaviour
             return;
         }
 
+        //Устанавливаем начальное время
+        valueTxt.text = "01:00";
+
         //Запускаем корутину с данными о времени
         StopCoroutine("UpdateTimerAsync");
         StartCoroutine("UpdateTimerAsync");
-
-        //Устанавливаем начальное время
-        valueTxt.text = "01:00";
     }
 
     private void OnDisable()

@@ -9,7 +9,7 @@ public class VKPost : MonoBehaviour
     {
         int levelModif = CalculateLevel(_level, _stage);        
         string text = "Ура! Я достиг очередного уровня в эволюции! Попробуй, догони!";
-        if (levelModif > 0)
+        if (levelModif >= 0)
         {
             string link = levelURL[levelModif] + ",https://vk.com/appYOUR_VK_APP_ID";
             Application.ExternalCall("WallPost", link, text);

@@ -28,8 +28,11 @@ public class VKPurchaseHandler : MonoBehaviour
 
     private void OnDestroy()
     {
-        instance = null;
-        isInitialized = false;
+        if (instance == this)
+        {
+            instance = null;
+            isInitialized = false;
+        }
     }
 
     private void Start()

@@ -47,9 +47,10 @@ public class TutorialAndMenuTests : GameTest
         GameObject eatLesson = GameObject.Find("Lesson.Eat(Clone)");
         Assert.NotNull(eatLesson);
 
-        // Eaten by the hunter: the lesson starts again.
+        // The hunter keeps the mass it appeared with. Eaten by it: the lesson starts again.
         PlayerControl player = InputControl.instance.playerControl;
         Transform hunter = eatLesson.transform.Find("Hunter");
+        Assert.True(hunter.GetComponent<PlayerControl>().mass > player.mass);
         hunter.GetComponent<PlayerControl>().mass = 2000f;
         hunter.position = player.transform.position + new Vector3(0.8f, 0f);
         Frames(2);

@@ -198,6 +198,13 @@ public class PlayTests : GameTest
     public void BeingEatenOpensGameOverTakesALifeAndRetryStartsAgain()
     {
         StartRun();
+        // Second managers remove themselves and leave the scene's own in place.
+        GameManager game = Game;
+        Object.Instantiate(GameObject.Find("Interface"));
+        Object.Instantiate(GameObject.Find("Ads"));
+        new GameObject("GameManager").AddComponent<GameManager>();
+        Engine.Flush();
+        Assert.Same(game, Game);
         BeEaten();
         Assert.True(Shown("GameOver"));
         Assert.Equal(4, Game.lifes);
@@ -257,6 +264,8 @@ public class PlayTests : GameTest
     public void PauseStopsTimeAndOpensShopAndSettingsThatCloseBack()
     {
         StartRun();
+        Object.Instantiate(GameObject.Find("Interface"));
+        Engine.Flush();
         Click("Play.Pause");
         Assert.True(Shown("PauseMenu"));
         Assert.Equal(0f, Time.timeScale);

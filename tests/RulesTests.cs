@@ -36,6 +36,18 @@ public class RulesTests : GameTest
         Assert.True(part == null);
         Assert.InRange(Player.mass, 1140f, 1150f);
 
+        // A bot's own part, bigger than the bot, rejoins it where the bot is.
+        BotAt(Player.transform.position + new Vector3(0f, 4f), 300f).Divide();
+        PlayerSubpartController botPart = bot.partOfMe.GetComponent<PlayerSubpartController>();
+        botPart.mass = 1000f;
+        Frames(1);
+        Vector3 place = bot.transform.position;
+        botPart.transform.position = place + new Vector3(0.75f, 0f);
+        Frames(1);
+        Assert.True(botPart == null);
+        Assert.InRange(bot.mass, 1140f, 1150f);
+        Assert.True(Vector3.Distance(place, bot.transform.position) < 0.3f);
+
         PlayerPrefs.SetInt("Shot", 1);
         Game.shootCount = 1;
         Player.mass = 400f;

@@ -105,6 +105,8 @@ public class WebTests : GameTest
     public void EvoPointsAreBoughtAndSpentThroughThePageAndLevelsArePosted()
     {
         StartWeb("Ivan Petrov 556", "1.2");
+        UnityEngine.Object.Instantiate(VKPurchaseHandler.instance.gameObject);
+        Engine.Flush();
         host.Execute("send [VKManager] Receive_ActualEvoPoints 15");
         Click("Menu.Shop");
         Click("Shop.Bank");
