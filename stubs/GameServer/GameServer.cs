@@ -130,7 +130,6 @@ namespace GameServerStandIn
             Console.WriteLine("GameServer listening on " + server.Url);
             var done = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
-            new Thread(() => { while (Console.In.ReadLine() != null) { } done.Set(); }) { IsBackground = true }.Start();
             done.Wait();
             server.Stop();
         }
