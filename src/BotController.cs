@@ -133,7 +133,7 @@ public class BotController : MonoBehaviour {
             playerController.Init ();
         }
 
-        priority = 0;
+        priority = priorityNo;
         leftTopCorner = playerController.leftTopCorner;
         skillController = GetComponentInParent<SkillsController> ();
         

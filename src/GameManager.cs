@@ -644,8 +644,7 @@ public class GameManager : MonoBehaviour {
         Destroy(partControl.gameObject);
     }
     void CreateDuplicatPlayer(Vector3 position, float mass, Color color, SkinType skinType) {
-        // Quaternion(0, 0, 0, 1) is the identity rotation.
-        GameObject p = Instantiate(playerPref, position, new Quaternion(0, 0, 0, 1));
+        GameObject p = Instantiate(playerPref, position, Quaternion.identity);
         PlayerControl control = p.GetComponent<PlayerControl>();
         p.GetComponentInChildren<Renderer>().material.color = color;
         control.startInRandomPos = false;

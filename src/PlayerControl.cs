@@ -484,7 +484,7 @@ public class PlayerControl : MonoBehaviour
     {
         transform.position = _point;
         mass = _mass;
-        transform.rotation =  new Quaternion(0, 0, 0, 1);
+        transform.rotation =  Quaternion.identity;
     }
 
     IEnumerator ImmortalCooldown_Proc()
@@ -513,7 +513,7 @@ public class PlayerControl : MonoBehaviour
             // TransformPoint applies scale, so the piece appears one body size behind the
             // direction of travel.
             Vector3 startPoint = transform.TransformPoint(-moveDirection.normalized);
-            partOfMe = Instantiate(partOfMePref, startPoint, new Quaternion(0, 0, 0, 1));
+            partOfMe = Instantiate(partOfMePref, startPoint, Quaternion.identity);
             partOfMeController = partOfMe.GetComponent<PlayerSubpartController>();
             partOfMeController.Setup(this);
             if (SkeletonEvenManager.instance != null)

@@ -15,7 +15,7 @@ public class UI_OfferPanel : UI_Element
 
       if(PurchaseManager.isInitialized)
       {
-         PurchaseManager.instance.BuyConsumable(13);
+         PurchaseManager.instance.BuyConsumable(PurchaseManager.instance.offerProduct);
       }
 
       source.PlaySound(0);
