@@ -17,7 +17,7 @@ public class ADSManager : MonoBehaviour
 
     private ADSResult results;
 
-    private InterfaceController interfaceManager;
+    private InterfaceController interfaceController;
 
     private int counter;
     private void Awake()
@@ -50,7 +50,7 @@ public class ADSManager : MonoBehaviour
     void Start()
     {
         //Получим ссылку на менеджер интерфейса
-        interfaceManager = GameObject.FindGameObjectWithTag("Interface").GetComponent<InterfaceController>();
+        interfaceController = GameObject.FindGameObjectWithTag("Interface").GetComponent<InterfaceController>();
 
         //Отключаем инициализацию платформы для WEBGL
         if (Application.platform != RuntimePlatform.WebGLPlayer)

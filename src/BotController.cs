@@ -118,7 +118,7 @@ public class BotController : MonoBehaviour {
                 ActionsRun ();
                 break;
             case priorityHunt:
-                ActioncHunt ();
+                ActionsHunt ();
                 break;
             case priorityNo:
                 ActionNoPriority ();
@@ -151,13 +151,13 @@ public class BotController : MonoBehaviour {
         Init ();
 
         BotOptions options;
-        int l = gameManager.level;
-        if (l >= 5) {
-            l = 5;
-            options = gameManager.levelOptions[l - 1].GetBotOptions (SkinType.BusinessMan);
+        int level = gameManager.level;
+        if (level >= 5) {
+            level = 5;
+            options = gameManager.levelOptions[level - 1].GetBotOptions (SkinType.BusinessMan);
         }
         else {
-            options = gameManager.levelOptions[l - 1].GetBotOptions (_type);
+            options = gameManager.levelOptions[level - 1].GetBotOptions (_type);
         }
 
         if (SkeletonEvenManager.instance != null) {
@@ -434,7 +434,7 @@ public class BotController : MonoBehaviour {
         }
     }
 
-    private void ActioncHunt () {
+    private void ActionsHunt () {
         if (otherPlayers.Count > 0) {
             if (otherPlayers[0].target == null) {
                 otherPlayers.Remove (otherPlayers[0]);

@@ -94,7 +94,7 @@ public class BotSquare : MonoBehaviour
             PlayerControl bot = collision.gameObject.GetComponent<PlayerControl>();
             Vector3 newPosition = CalculateNewPosition();
             // Mass is drawn from minMass..maxMass, 200 to 3000 by default.
-            float mass = UnityEngine.Random.Range(this.minMass, this.maxMass);
+            float mass = UnityEngine.Random.Range(minMass, maxMass);
 
             bot.TeleportToPointWithMass(newPosition, mass);
 
@@ -242,9 +242,9 @@ public class BotSquare : MonoBehaviour
     }
 
     /// <summary>
-    /// True when min &lt; value &lt;= max: Get(5, 0, 5) is true, and Get(0, 0, 5) is false.
+    /// True when min &lt; value &lt;= max: IsInRange(5, 0, 5) is true, and IsInRange(0, 0, 5) is false.
     /// </summary>
-    bool Get(int value, int min, int max)
+    bool IsInRange(int value, int min, int max)
     {
         if (value > min && value <= max)
         {

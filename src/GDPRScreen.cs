@@ -15,7 +15,7 @@ public class GDPRScreen : MonoBehaviour
    private GDPRScreenAnimator animator;
 
    private bool agreementDone;
-   private const string PREF_KEY_GRPR_AGREEMENT = "GDPR_AGREEMENT";
+   private const string PREF_KEY_GDPR_AGREEMENT = "GDPR_AGREEMENT";
 
    private void Awake()
    {
@@ -31,7 +31,7 @@ public class GDPRScreen : MonoBehaviour
 
    private void Initialize()
    {
-      agreementDone = Loader.LoadBool(PREF_KEY_GRPR_AGREEMENT, false);
+      agreementDone = Loader.LoadBool(PREF_KEY_GDPR_AGREEMENT, false);
       animator = GetComponent<GDPRScreenAnimator>();
       SetActiveChilds(false);
    }
@@ -71,7 +71,7 @@ public class GDPRScreen : MonoBehaviour
 
    private void Save()
    {
-      PlayerPrefs.SetInt(PREF_KEY_GRPR_AGREEMENT, 1);
+      PlayerPrefs.SetInt(PREF_KEY_GDPR_AGREEMENT, 1);
       agreementDone = true;
    }
 
@@ -82,7 +82,7 @@ public class GDPRScreen : MonoBehaviour
    [ContextMenu("Reset agreement")]
    private void ResetAgreement()
    {
-      PlayerPrefs.DeleteKey(PREF_KEY_GRPR_AGREEMENT);
+      PlayerPrefs.DeleteKey(PREF_KEY_GDPR_AGREEMENT);
       Debug.Log("GDPR Agreement cleaned");
    }
 

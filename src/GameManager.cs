@@ -622,10 +622,10 @@ public class GameManager : MonoBehaviour {
         if (SkeletonEvenManager.instance == null) {
             // The skin type is read from SkinController outside the skeleton event and from
             // SE_Skin inside it. The part is destroyed only after its data is copied.
-            CreateDuplicatPlayer(partControl.transform.position, partControl.mass, partControl.GetComponentInChildren<Renderer>().material.color, partControl.GetComponent<SkinController>().type);
+            CreateDuplicatePlayer(partControl.transform.position, partControl.mass, partControl.GetComponentInChildren<Renderer>().material.color, partControl.GetComponent<SkinController>().type);
         }
         else {
-            CreateDuplicatPlayer(partControl.transform.position, partControl.mass, partControl.GetComponentInChildren<Renderer>().material.color, partControl.GetComponent<SE_Skin>().GetSkinType());
+            CreateDuplicatePlayer(partControl.transform.position, partControl.mass, partControl.GetComponentInChildren<Renderer>().material.color, partControl.GetComponent<SE_Skin>().GetSkinType());
         }
         Destroy(partControl.gameObject);
     }
@@ -636,14 +636,14 @@ public class GameManager : MonoBehaviour {
     public void EatPlayerIfHeHasPart(PlayerControl partControl) {
         Color color = partControl.GetComponentInChildren<Renderer>().material.color;
         if (SkeletonEvenManager.instance != null) {
-            CreateDuplicatPlayer(partControl.transform.position, partControl.mass, color, partControl.GetComponent<SE_Skin>().GetSkinType());
+            CreateDuplicatePlayer(partControl.transform.position, partControl.mass, color, partControl.GetComponent<SE_Skin>().GetSkinType());
         }
         else {
-            CreateDuplicatPlayer(partControl.transform.position, partControl.mass, color, partControl.GetComponent<SkinController>().type); 
+            CreateDuplicatePlayer(partControl.transform.position, partControl.mass, color, partControl.GetComponent<SkinController>().type); 
         }
         Destroy(partControl.gameObject);
     }
-    void CreateDuplicatPlayer(Vector3 position, float mass, Color color, SkinType skinType) {
+    void CreateDuplicatePlayer(Vector3 position, float mass, Color color, SkinType skinType) {
         GameObject p = Instantiate(playerPref, position, Quaternion.identity);
         PlayerControl control = p.GetComponent<PlayerControl>();
         p.GetComponentInChildren<Renderer>().material.color = color;
@@ -671,13 +671,13 @@ public class GameManager : MonoBehaviour {
 
         managers.inputController.playerControl = control;
 
-        StartCoroutine(ChangeColorOptions_Proc(control, color));
+        StartCoroutine(CameraLerpCooldown_Proc());
     }
     /// <summary>
     /// Waits one frame and then one second of scaled time before turning off camera lerp, so the
     /// camera glides to the duplicate first.
     /// </summary>
-    IEnumerator ChangeColorOptions_Proc(PlayerControl control, Color _color) {
+    IEnumerator CameraLerpCooldown_Proc() {
         yield return null;
         yield return new WaitForSeconds(1f);
         cam.lerp = false;
@@ -778,9 +778,9 @@ public class GameManager : MonoBehaviour {
         SetupPlayer();
 
         foreach (Transform letBase in letParent) {
-            var ert = letBase.GetComponent<LetController>();
-            if (ert != null) {
-                ert.UpdateSkin();
+            var letController = letBase.GetComponent<LetController>();
+            if (letController != null) {
+                letController.UpdateSkin();
             }
         }
 
@@ -841,15 +841,15 @@ public class GameManager : MonoBehaviour {
             return;
         }
 
-        int a = level;
-        if (a % 5 == 0) {
-            a = 5;
+        int slot = level;
+        if (slot % 5 == 0) {
+            slot = 5;
         }
         else {
-            a %= 5;
+            slot %= 5;
         }
 
-        levelAmbient[a - 1].SetActive(true);
+        levelAmbient[slot - 1].SetActive(true);
     }
 
 

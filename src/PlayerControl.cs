@@ -446,12 +446,12 @@ public class PlayerControl : MonoBehaviour
             }
             if (isBot)
             {
-                BotSquare squape = GameObject.FindGameObjectWithTag("BotSquare").GetComponent<BotSquare>();
-                if (squape)
+                BotSquare botSquare = GameObject.FindGameObjectWithTag("BotSquare").GetComponent<BotSquare>();
+                if (botSquare)
                 {
-                    Vector3 newPos = squape.CalculateNewPosition();
+                    Vector3 newPos = botSquare.CalculateNewPosition();
                     // The bot square's position and mass replace the random mass chosen above.
-                    mass = squape.CalculateRandomMass();
+                    mass = botSquare.CalculateRandomMass();
                     TeleportToPointWithMass(newPos, mass);
                 }
             }

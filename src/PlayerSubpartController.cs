@@ -44,18 +44,18 @@ public class PlayerSubpartController : MonoBehaviour
     /// <summary>
     /// Must run before the first Update. CheckBorder uses leftTopCorner without a null check.
     /// </summary>
-    public void Setup(PlayerControl _creatorControll)
+    public void Setup(PlayerControl _creatorControl)
     {
-        defaultMass = _creatorControll.defaultMass;
-        defaultSize = _creatorControll.defaultSize;
-        sizeStep = _creatorControll.sizeStep;
+        defaultMass = _creatorControl.defaultMass;
+        defaultSize = _creatorControl.defaultSize;
+        sizeStep = _creatorControl.sizeStep;
         // Uses the creator's moving decay rate as a flat per-frame loss.
-        decreaseMassStep = _creatorControll.decreaseMassMove;
-        defaultSpeed = _creatorControll.defaultSpeed;
-        speedStep = _creatorControll.speedStep;
-        leftTopCorner = _creatorControll.leftTopCorner;
-        mass = _creatorControll.mass;
-        creator = _creatorControll.transform;
+        decreaseMassStep = _creatorControl.decreaseMassMove;
+        defaultSpeed = _creatorControl.defaultSpeed;
+        speedStep = _creatorControl.speedStep;
+        leftTopCorner = _creatorControl.leftTopCorner;
+        mass = _creatorControl.mass;
+        creator = _creatorControl.transform;
 
         SkinController skinController = GetComponent<SkinController>();
         if (skinController != null)

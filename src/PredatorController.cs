@@ -339,12 +339,12 @@ public class PredatorController : MonoBehaviour {
         }
     }
 
-    void EatOtherSubPart(PlayerControl otherShorPart)
+    void EatOtherSubPart(PlayerControl otherShotPart)
     {
-        if (playerController.mass > otherShorPart.mass)
+        if (playerController.mass > otherShotPart.mass)
         {
-            playerController.mass += otherShorPart.mass;
-            Destroy(otherShorPart.gameObject);
+            playerController.mass += otherShotPart.mass;
+            Destroy(otherShotPart.gameObject);
         }
     }
 

@@ -87,7 +87,7 @@ public class UI_ShopItem : MonoBehaviour
                 break;
 
             case ShopSetType.EvoPoints:
-                OnEvoPointsBued();
+                OnEvoPointsBuyed();
                 break;
 
             case ShopSetType.RemoveAds:
@@ -184,7 +184,7 @@ public class UI_ShopItem : MonoBehaviour
         OfflinePurchaseManager.instance.BuyByEvoPoints(shopItem);
     }
 
-    private void OnEvoPointsBued()
+    private void OnEvoPointsBuyed()
     {
         // Each of the five pack sizes, 15 to 240, calls its own ShopInterfaceController handler.
         // Any other value does nothing.

@@ -146,8 +146,8 @@ public class UI_ShopScreen : UI_Element
                 }
             }
             
-            UI_ShopItem uI_ = Instantiate(shopItemPref, container);
-            uI_.Setup(items[i]);
+            UI_ShopItem shopItem = Instantiate(shopItemPref, container);
+            shopItem.Setup(items[i]);
         }
     }
 }

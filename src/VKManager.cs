@@ -37,7 +37,7 @@ public class VKManager : MonoBehaviour
         if (GameManager.isWebGL)
         {
             SceneManager.sceneLoaded += SceneManager_sceneLoaded;
-            GetTurorialInfo();
+            GetTutorialInfo();
             GetUserData();
             GetLevelInfo();
             GetActualEvoPoints();
@@ -87,7 +87,7 @@ public class VKManager : MonoBehaviour
         Log("Информация о сохраненных очках эволюции получена. (" + _count + " очков эволюции)");
     }
 
-    private void GetTurorialInfo()
+    private void GetTutorialInfo()
     {
         Application.ExternalCall("GetTutorialInfo");
     }
@@ -202,7 +202,7 @@ public class VKManager : MonoBehaviour
         StartCoroutine(GetCoinsData_POST());
     }
 
-    private System.Collections.IEnumerator LoadData_Proc()
+    private IEnumerator LoadData_Proc()
     {
         while (UserID == null)
             yield return null; //Ждем, когда подгрузятся данные с сервера
