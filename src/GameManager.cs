@@ -158,8 +158,7 @@ public class GameManager : MonoBehaviour {
         }
         else {
             // The native first-play flag is cleared only when the stored value is exactly 1.
-            int firstP = PlayerPrefs.GetInt("FirstPlay", 0);
-            if (firstP == 1) {
+            if (PlayerPrefs.GetInt("FirstPlay", 0) == 1) {
                 firstPlay = false;
             }
         }

@@ -102,12 +102,9 @@ public class Soccer_UIStageCompleteScreen : UI_Element
         //Закроем экран
         Hide();
 
-        //Получим текущую стадию
-        int curStage = Soccer_EventManager.stage;
-
         // Stage 4 is the fifth and last (shown as STAGE 5). Here NextStage is not called, and the
         // event-complete screen takes over.
-        if (curStage == 4)
+        if (Soccer_EventManager.stage == 4)
         {
             //Показываем поп-ап победы, поскольку у нас больше нет этапов
             Soccer_UIRoot.instance.eventCompleteScreen.Show();
