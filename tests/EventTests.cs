@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The event scenes (J20, J21).</summary>
+/// <summary>The event scenes.</summary>
 public class EventTests : GameTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The jobs of the Evolution scene (J1-J13, J19).</summary>
+/// <summary>The first start of the Evolution scene: consent, tutorial, name and the start of a run.</summary>
 public class MainGameTests : GameTest
 {
     [Fact]

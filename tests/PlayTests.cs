@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Playing a run in the Evolution scene (J5-J13, J19).</summary>
+/// <summary>Playing a run in the Evolution scene.</summary>
 public class PlayTests : GameTest
 {
     static Transform FoodAt(Vector3 position)

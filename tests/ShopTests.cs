@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Shop, top bar, ads, money and the main menu (J14-J18).</summary>
+/// <summary>Shop, top bar, ads, money and the main menu.</summary>
 public class ShopTests : GameTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The VK web build (J22-J24), with the game-server stand-in on loopback.</summary>
+/// <summary>The VK web build, with the game-server stand-in on loopback.</summary>
 public class WebTests : GameTest
 {
     readonly GameServer server;
