@@ -39,7 +39,7 @@ public class ParallaxEffect : MonoBehaviour
             // The direction is normalized, so each call moves by speed whatever the input length.
             // A zero input gives no movement.
             newOffset = offset - playerDirection.normalized * speed;
-            newOffset = ClampOffset(newOffset, -1, 1);
+            newOffset = WrapOffset(newOffset, -1, 1);
             material.mainTextureOffset = newOffset;
             offset = newOffset;
         }
@@ -49,7 +49,7 @@ public class ParallaxEffect : MonoBehaviour
     /// Wraps with %: 1.25 becomes 0.25, -1.5 becomes -0.5, and exactly 1 becomes 0. The result
     /// stays within -1..1 only for max 1.
     /// </summary>
-    Vector2 ClampOffset(Vector2 curOffset, float min, float max)
+    Vector2 WrapOffset(Vector2 curOffset, float min, float max)
     {
         if (curOffset.x >= max || curOffset.x <= min)
         {

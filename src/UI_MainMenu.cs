@@ -32,7 +32,7 @@ public class UI_MainMenu : UI_Element
     private void OnEnable()
     {
         Translate();
-        IsEventComplete();
+        CheckEventComplete();
         ShowOffer();
         soccerEventBtn.Show();
 
@@ -94,19 +94,19 @@ public class UI_MainMenu : UI_Element
     /// The event lasts 189 hours from the first time the menu opens. After that, or once the
     /// complete flag is nonzero, it counts as complete.
     /// </summary>
-    private void IsEventComplete()
+    private void CheckEventComplete()
     {
         //check start event timer
-        string startEventKey = "SKELETON_START";
+        string eventKey = "SKELETON_START";
         
-        if (PlayerPrefs.HasKey(startEventKey) == false)
+        if (PlayerPrefs.HasKey(eventKey) == false)
         {
             // Stored as a UTC time formatted with the current culture. Parse below uses the
             // current culture too, so both must agree.
-            PlayerPrefs.SetString(startEventKey, System.DateTime.Now.ToUniversalTime().ToString());
+            PlayerPrefs.SetString(eventKey, DateTime.Now.ToUniversalTime().ToString());
         }
 
-        DateTime startTime = DateTime.Parse(PlayerPrefs.GetString(startEventKey));
+        DateTime startTime = DateTime.Parse(PlayerPrefs.GetString(eventKey));
         DateTime nowTime = DateTime.Now.ToUniversalTime();
 
         // Example: started Monday 10:00 UTC; 189 h is 7 days 21 hours, so it completes after
@@ -119,15 +119,15 @@ public class UI_MainMenu : UI_Element
         }
 
         //check complete key
-        startEventKey = "SKELETON_EVENT_COMPLETE";
+        eventKey = "SKELETON_EVENT_COMPLETE";
         
-        if (PlayerPrefs.HasKey(startEventKey) == false)
+        if (PlayerPrefs.HasKey(eventKey) == false)
         {
-            PlayerPrefs.SetInt(startEventKey, 0);
+            PlayerPrefs.SetInt(eventKey, 0);
         }
 
         // Any nonzero value means complete. A missing key is first written as 0.
-        isEventComplete = ConvertToBool(PlayerPrefs.GetInt(startEventKey));
+        isEventComplete = ConvertToBool(PlayerPrefs.GetInt(eventKey));
     }
 
     public static bool IsPopupShowed()
